@@ -149,9 +149,9 @@ public class GameData : MonoBehaviour {
 	public void SavePlane(int score,  int stars)
 	{
 		int lastPlane = PlayerPrefs.GetInt("LASTPLANE", -1);
-		// Advances a ring of six save slots: the first save goes to slot 0 (from -1), and the
-		// seventh save overwrites slot 0 again, so only the six most recent builds survive.
-		lastPlane  = (lastPlane + 1) % 6; 
+		// Advances a ring of five save slots, one for each slot the menu lists: the first save goes
+		// to slot 0 (from -1), and the sixth save overwrites slot 0 again.
+		lastPlane  = (lastPlane + 1) % 5; 
 		PlayerPrefs.SetInt("LASTPLANE", lastPlane);
 		PlayerPrefs.SetInt("PLANESCORE" + lastPlane.ToString(), score);
 		PlayerPrefs.SetInt("PLANESTAR" + lastPlane.ToString(), stars);

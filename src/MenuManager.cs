@@ -1090,6 +1090,8 @@ public class MenuManager : MonoBehaviour
 			
 		black.color = new Color(1,1,1,0.25f);
 		black.SetColor(new Color(1,1,1,0.25f));
+		// A flight asked for from the menu is flown as the mission chosen there.
+		Data.FreeFlying = false;
 		
      	Resources.UnloadUnusedAssets();
         LoadingHangarOperation = Application.LoadLevelAsync (HangarScene);
@@ -1430,7 +1432,7 @@ public class MenuManager : MonoBehaviour
 	
 	public void FaceBookPushed()
 	{
-		
+		FacebookBinding.login();
 	}
 	
 	public void ToMenuFromMission()

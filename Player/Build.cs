@@ -1,0 +1,84 @@
+using UnityEngine;
+
+/// <summary>
+/// Helpers the scene builders use to lay out objects by path, with blank art.
+/// </summary>
+public static class Build
+{
+    /// <summary>The object at a '/' path under parent (or a root), made with its missing parents.</summary>
+    public static Transform N(Transform parent, string path, float x = 0, float y = 0, float z = 0)
+    {
+        Transform t = parent;
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = t ? t.FindChild(part) : RootNamed(part);
+            if (!next)
+            {
+                next = new GameObject(part).transform;
+                next.parent = t;
+                next.localPosition = Vector3.zero;
+            }
+            t = next;
+        }
+        t.localPosition = new Vector3(x, y, z);
+        return t;
+    }
+
+    static Transform RootNamed(string name)
+    {
+        GameObject go = Engine.Find(name);
+        return go ? go.transform : null;
+    }
+
+    public static T Add<T>(Transform t) where T : Component { return t.gameObject.AddComponent<T>(); }
+
+    public static SpriteText Text(Transform parent, string path, string text)
+    {
+        SpriteText s = Add<SpriteText>(N(parent, path));
+        s.Text = text;
+        return s;
+    }
+
+    public static UIButton Button(Transform parent, string path, MonoBehaviour target, string method)
+    {
+        UIButton b = Add<UIButton>(N(parent, path));
+        b.scriptWithMethodToInvoke = target;
+        b.methodToInvoke = method;
+        return b;
+    }
+
+    public static Transform Sprite(Transform parent, string path)
+    {
+        Transform t = N(parent, path);
+        Add<PackedSprite>(t);
+        return t;
+    }
+
+    public static Transform Sound(Transform cam, string name)
+    {
+        Transform t = N(cam, name);
+        Add<AudioSource>(t);
+        return t;
+    }
+
+    /// <summary>Settings, help and about pages as the three screens lay them out.</summary>
+    public static Transform Settings(Transform parent, MonoBehaviour target, string path, string fx, string music)
+    {
+        Transform panel = N(parent, path);
+        Transform options = N(panel, "MainPanel/OptionsPanel");
+        Button(options, "FxOn", target, fx);
+        Button(options, "FxOff", target, fx);
+        Button(options, "MusicOn", target, music);
+        Button(options, "MusicOff", target, music);
+        Button(options, "Help", target, "ToHelpFromSettings");
+        Text(panel, "MainPanel/HelpPanel/Text", "HOW TO PLAY");
+        N(panel, "TopPanel/Title");
+        return panel;
+    }
+
+    public static Transform Prefab(Transform t)
+    {
+        Engine.MakePrefab(t.gameObject);
+        return t;
+    }
+}
