@@ -10,8 +10,8 @@ public static class Missions
 
     public static MissionInfo[] All()
     {
-        MissionInfo recon1 = M(MissionInfo.MissionID.Recon1, "High Watch", "CLIMB ABOVE 1500 FT AND HOLD COURSE", "Climb to altitude and hold a steady surveillance roll.");
-        recon1.TargetAltitude = 1500; recon1.TargetDistance = 2000;
+        MissionInfo recon1 = M(MissionInfo.MissionID.Recon1, "High Watch", "CLIMB ABOVE 2000 FT AND HOLD COURSE", "Climb to altitude and hold a steady surveillance roll.");
+        recon1.TargetAltitude = 2000; recon1.TargetDistance = 2000;
         MissionInfo recon2 = M(MissionInfo.MissionID.Recon2, "Long Look", "FLY 6000 MILES ABOVE 1200 MPH", "Fly a long reconnaissance leg on one tank.");
         recon2.TargetSpeed = 1200; recon2.TargetDistance = 6000;
         MissionInfo recon3 = M(MissionInfo.MissionID.Recon3, "Deep Survey", "FLY 7000 MILES ABOVE 1400 MPH", "Fly deep into the range at speed on one tank.");

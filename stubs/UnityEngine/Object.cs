@@ -162,6 +162,7 @@ namespace UnityEngine
             GameObject root = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(root, null, map);
+            copy.name = root.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
             foreach (Object o in map.Values)
@@ -212,7 +213,7 @@ namespace UnityEngine
                 for (int i = 0; i < a.Length; i++) a.SetValue(CopyValue(a.GetValue(i), map), i);
                 return a;
             }
-            if (type.IsClass && type.IsSerializable && type != typeof(string) && !(v is Delegate))
+            if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && type != typeof(string) && !(v is Delegate))
             {
                 object copy = Activator.CreateInstance(type);
                 CopyFields(v, copy, type, map);
