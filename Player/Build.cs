@@ -5,13 +5,14 @@ using UnityEngine;
 /// </summary>
 public static class Build
 {
-    /// <summary>The object at a '/' path under parent (or a root), made with its missing parents.</summary>
+    /// <summary>The object at a '/' path under parent, made with its missing parents; with no
+    /// parent, the path starts at a new root object.</summary>
     public static Transform N(Transform parent, string path, float x = 0, float y = 0, float z = 0)
     {
         Transform t = parent;
         foreach (string part in path.Split('/'))
         {
-            Transform next = t ? t.FindChild(part) : RootNamed(part);
+            Transform next = t ? t.FindChild(part) : null;
             if (!next)
             {
                 next = new GameObject(part).transform;
@@ -22,12 +23,6 @@ public static class Build
         }
         t.localPosition = new Vector3(x, y, z);
         return t;
-    }
-
-    static Transform RootNamed(string name)
-    {
-        GameObject go = Engine.Find(name);
-        return go ? go.transform : null;
     }
 
     public static T Add<T>(Transform t) where T : Component { return t.gameObject.AddComponent<T>(); }

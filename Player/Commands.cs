@@ -33,11 +33,12 @@ public class Commands
     public void Run(string line)
     {
         string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Trim().Substring(w[0].Length).Trim();
         switch (w[0])
         {
             case "wait": Frames(F(w[1])); break;
             case "tap":
-                if (!At(w[1]).GetComponent<UIButton>().Tap()) Console.WriteLine("(the button does not respond)");
+                if (!At(rest).GetComponent<UIButton>().Tap()) Console.WriteLine("(the button does not respond)");
                 Engine.Frame(FrameLength);
                 break;
             case "press":
@@ -55,8 +56,8 @@ public class Commands
                 Pointer(finger);
                 break;
             case "stick":
-                stick = At(w[1]).GetComponent<UIInteractivePanel>();
-                POINTER_INFO s = new POINTER_INFO { id = 1, evt = POINTER_INFO.INPUT_EVENT.DRAG, inputDelta = new Vector3(F(w[2]), F(w[3]), 0), timeStamp = DateTime.Now };
+                stick = At(string.Join(" ", w, 1, w.Length - 3)).GetComponent<UIInteractivePanel>();
+                POINTER_INFO s = new POINTER_INFO { id = 1, evt = POINTER_INFO.INPUT_EVENT.DRAG, inputDelta = new Vector3(F(w[w.Length - 2]), F(w[w.Length - 1]), 0), timeStamp = DateTime.Now };
                 stick.Drag(ref s);
                 Pointer(s);
                 break;
@@ -78,11 +79,11 @@ public class Commands
             case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
             case "scroll": Input.scrollWheel = F(w[1]); break;
             case "collide":
-                GameObject target = At(w[1]);
+                GameObject target = At(rest);
                 Engine.Send(target, "OnCollisionEnter", new Collision(target.GetComponent<Collider>()));
                 Engine.Frame(FrameLength);
                 break;
-            case "show": Show(At(w[1]).transform, 0); break;
+            case "show": Show(At(rest).transform, 0); break;
             case "prefs":
                 foreach (KeyValuePair<string, object> p in PlayerPrefs.All)
                     Console.WriteLine(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
@@ -112,7 +113,8 @@ public class Commands
             else if (c is PackedSprite) seen.Add("tint " + ((PackedSprite)c).color);
         }
         Console.WriteLine(new string(' ', depth * 2) + t.name + (t.gameObject.active ? "" : " (inactive)")
-            + " at " + t.localPosition + " scale " + t.localScale + (seen.Count > 0 ? ": " + string.Join(", ", seen) : ""));
+            + " at " + t.localPosition + " scale " + t.localScale
+            + (t.localRotation.w < 0.99999f && t.localRotation.w > -0.99999f ? " turned " + t.localRotation.eulerAngles : "") + (seen.Count > 0 ? ": " + string.Join(", ", seen) : ""));
         foreach (Transform c in t) Show(c, depth + 1);
     }
 }

@@ -111,6 +111,13 @@ public class Combat2Mission
 
             EndMission(false, failMsg);
         }
+        else
+        {
+            string failMsg = FlightManager.Messages[FlightManager.MessageID.DistanceFail];
+            failMsg = failMsg.Replace("%RANGE%", ((int)MaxDistance).ToString() + " MILES");
+
+            EndMission(false, failMsg);
+        }
 
         base.FinishedMission();
     }

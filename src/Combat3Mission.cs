@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Same as Combat2, except the pass check uses the live Manager.DistanceTraveled and there is an
-/// extra fuel-out failure branch.
+/// extra fuel-out failure branch before the distance one.
 /// </summary>
 public class Combat3Mission
     : Mission
@@ -13,9 +13,6 @@ public class Combat3Mission
         = float.MinValue;
     public float TargetDistance
         = float.MinValue;
-    /// <summary>
-    /// Never assigned in this class, so the %RANGE% text in the failure messages always reads 0.
-    /// </summary>
     public float MaxDistance;
     private float lastFuel = 100.0f;
 
@@ -78,7 +75,7 @@ public class Combat3Mission
         else if ((MaxSpeed < TargetSpeed)
             && (Manager.DistanceTraveled < TargetDistance))
         {
-            string failMsg = FlightManager.Messages[FlightManager.MessageID.Combat2FailSpeed];
+            string failMsg = FlightManager.Messages[FlightManager.MessageID.Combat2Fail];
             int vDisplayed = (int)Mathf.Floor(MaxSpeed);
             string speedToString = vDisplayed.ToString() + "  MPH";
 
@@ -127,6 +124,13 @@ public class Combat3Mission
 
             EndMission(false, failMsg);
         }
+        else
+        {
+            string failMsg = FlightManager.Messages[FlightManager.MessageID.DistanceFail];
+            failMsg = failMsg.Replace("%RANGE%", ((int)MaxDistance).ToString() + " MILES");
+
+            EndMission(false, failMsg);
+        }
 
         base.FinishedMission();
     }
@@ -151,6 +155,9 @@ public class Combat3Mission
             {
                 MaxSpeed = Jet.CurrentSpeed;
             }
+
+            MaxDistance
+                = Manager.DistanceTraveled;
 
             if (lastFuel > 0.0f
                 && Jet.CurrentFuel <= 0.0f

@@ -417,13 +417,12 @@ public class FlightManager : MonoBehaviour
 				if(Data.Camo)
 				{
 					materials[i] = PlaneMaterialCamo;
-					// c2 is computed but never passed on; the camo material receives the
-					// unmodified colour c.
+					// The camo material takes the colour lightened by 0.3.
 					Color c2 = c;
 					c2.r += 0.3f;
 					c2.g += 0.3f;
 					c2.b += 0.3f;
-					materials[i].SetColor("_Color", c);
+					materials[i].SetColor("_Color", c2);
 				}
 				else 
 				{
@@ -860,10 +859,9 @@ public class FlightManager : MonoBehaviour
 				DistanceTraveled += Vector3.Distance(LastPosition, Jet.transform.position) * 0.28f;
 			}
 			
-			// && binds tighter than ||, so the wing-area test applies only to Transport1.
-			// Transport2 and Transport3 always get the bonus. That bonus adds 3 times the step,
-			// giving about 4 times the real distance.
-			if((Jet.WingArea / 400) >= 0.45f && Data.CurrentMission.ID == MissionInfo.MissionID.Transport1 || Data.CurrentMission.ID == MissionInfo.MissionID.Transport2 || Data.CurrentMission.ID == MissionInfo.MissionID.Transport3)
+			// Transport missions flown with enough wing area get a bonus of 3 times the step, giving
+			// about 4 times the real distance.
+			if((Jet.WingArea / 400) >= 0.45f && (Data.CurrentMission.ID == MissionInfo.MissionID.Transport1 || Data.CurrentMission.ID == MissionInfo.MissionID.Transport2 || Data.CurrentMission.ID == MissionInfo.MissionID.Transport3))
 			{
 				DistanceTraveled += Vector3.Distance(LastPosition, Jet.transform.position) * 3;
 			}

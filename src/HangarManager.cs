@@ -745,9 +745,7 @@ public class HangarManager : MonoBehaviour
 		{
 			Data.EnginePart = ToRotate.name + "/Engines/" + ChosenEngine.name;
 		}
-		if(ChosenMaterial == PlaneMaterialCamo) {
-			Data.Camo = true;
-		}
+		Data.Camo = ChosenMaterial == PlaneMaterialCamo;
 		if(ChosenMissile != null)
 		{
 			// The missile path goes through the chosen wing, because missiles are children of that
@@ -1557,9 +1555,7 @@ public class HangarManager : MonoBehaviour
 		Data.TailPart = ToRotate.name + "/Tails/" + ChosenTail.name;
 		Data.EnginePart = ToRotate.name + "/Engines/" + ChosenEngine.name;
 		
-		if(ChosenMaterial == PlaneMaterialCamo) {
-			Data.Camo = true;
-		} 
+		Data.Camo = ChosenMaterial == PlaneMaterialCamo; 
 		
 		if(ChosenMissile != null)
 		{
@@ -1608,9 +1604,7 @@ public class HangarManager : MonoBehaviour
 		TrayIcon c = FocusTransform.GetComponent<TrayIcon>();
 		UIButton button = FocusTransform.GetComponent<UIButton>();
 		
-		// The check compares against ChosenWing, not ChosenTail, so clicking the tail that is
-		// already chosen runs the swap again.
-		if(c != null && ChosenWing != c.ReferencedPart) {
+		if(c != null && ChosenTail != c.ReferencedPart) {
 			if(ChosenTail != null) {
 				ChosenTail.localScale = new Vector3(TailScale,TailScale,TailScale);
 				ChosenTail.gameObject.SetActiveRecursively(false);
@@ -1648,7 +1642,7 @@ public class HangarManager : MonoBehaviour
 		FocusTransform = UIManager.instance.FocusTransform;
 		TrayIcon c = UIManager.instance.FocusTransform.GetComponent<TrayIcon>();
 		
-		if(c != null && ChosenWing != c.ReferencedPart) {
+		if(c != null && ChosenTail != c.ReferencedPart) {
 			PlaySound(SoundID.PartSelected);
 			SetTrayIconsNormal(TailsList);
 			DelayedClick = TailIconClickedDelayed;
@@ -1812,14 +1806,14 @@ public class HangarManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// First stage of a missile click. The previous ChosenWeapon icon stays highlighted, because
-	/// SetTrayIconsNormal clears every highlight first.
+	/// First stage of a missile click. SetTrayIconsNormal clears every highlight, so the chosen
+	/// paint icon (ChosenWeapon) is highlighted again.
 	/// </summary>
 	public void MissileIconClicked() {
 		FocusTransform = UIManager.instance.FocusTransform;
 		TrayIcon c = UIManager.instance.FocusTransform.GetComponent<TrayIcon>();
 		
-		if(c != null && ChosenWeapon != c.ReferencedPart) {
+		if(c != null && ChosenMissile != c.ReferencedPart) {
 			PlaySound(SoundID.PartSelected);
 			SetTrayIconsNormal(WeaponsList);
 			if(ChosenWeapon != null){ 
@@ -3265,9 +3259,7 @@ public class HangarManager : MonoBehaviour
 		{
 			Data.EnginePart = ToRotate.name + "/Engines/" + ChosenEngine.name;
 		}
-		if(ChosenMaterial == PlaneMaterialCamo) {
-			Data.Camo = true;
-		}
+		Data.Camo = ChosenMaterial == PlaneMaterialCamo;
 		if(ChosenMissile != null)
 		{
 			Data.MissilePart = ToRotate.name + "/Wings/" + ChosenWing.name + "/Weapons/" + ChosenMissile.name;
@@ -3293,9 +3285,7 @@ public class HangarManager : MonoBehaviour
 		{
 			Data.EnginePart = ToRotate.name + "/Engines/" + ChosenEngine.name;
 		}
-		if(ChosenMaterial == PlaneMaterialCamo) {
-			Data.Camo = true;
-		}
+		Data.Camo = ChosenMaterial == PlaneMaterialCamo;
 		if(ChosenMissile != null)
 		{
 			Data.MissilePart = ToRotate.name + "/Wings/" + ChosenWing.name + "/Weapons/" + ChosenMissile.name;

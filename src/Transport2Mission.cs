@@ -66,7 +66,7 @@ public class Transport2Mission : Mission
 		
 		else if (MaxDistance < TargetDistance)
 		{
-				string msg = FlightManager.Messages[FlightManager.MessageID.Combat2FailSpeed];
+				string msg = FlightManager.Messages[FlightManager.MessageID.DistanceFail];
 				int speed = (int)Mathf.Floor(MaxSpeed);
 				string txt = speed.ToString() + "  MPH";
 				if (speed > 700)

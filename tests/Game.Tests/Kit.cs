@@ -41,3 +41,57 @@ public static class Kit
     public static bool Enabled(string path) { return Get(path).GetComponent<UIButton>().controlIsEnabled; }
     public static GameData Data { get { return GameObject.Find("GameData").GetComponent<GameData>(); } }
 }
+
+/// <summary>Hangar and flight helpers: taps through the tray as a player would, or flies a build.</summary>
+public static class Play
+{
+    public const string Tray = "Scaler/UITray/PartsHolder";
+
+    /// <summary>Taps the tray icon that shows the label in the open tray.</summary>
+    public static string TapIcon(Commands c, string label)
+    {
+        int nth = 0;
+        foreach (Transform icon in Kit.Get(Tray).transform)
+        {
+            nth++;
+            if (icon.FindChild("Text").GetComponent<SpriteText>().Text == label && icon.localPosition.y > -300)
+                return Kit.Run(c, "tap " + Tray + "/DroidPlanePart(Clone)[" + nth + "]", "wait 0.5");
+        }
+        throw new System.ArgumentException("no icon " + label);
+    }
+
+    /// <summary>Opens a category's tray, taps the part, closes the tray.</summary>
+    public static void Choose(Commands c, string button, string label)
+    {
+        Kit.Run(c, "tap Scaler/PartButtons/" + button, "wait 1");
+        TapIcon(c, label);
+        Kit.Run(c, "tap Scaler/PartButtons/" + button, "wait 1");
+    }
+
+    /// <summary>From the hangar: a whole plane, e.g. Build(c, "FALCON", "A", "A", "A", "A").</summary>
+    public static void Build(Commands c, string plane, string body, string wing, string tail, string engine)
+    {
+        Choose(c, "FuselageButton", plane + " BODY " + body);
+        Choose(c, "WingsButton", plane + " WING " + wing);
+        Choose(c, "TailButton", plane + " TAIL " + tail);
+        Choose(c, "EngineButton", plane + " ENGINE " + engine);
+    }
+
+    /// <summary>From a fresh start: the mission's level chosen, accepted, the plane built and flown
+    /// until the results are shown.</summary>
+    public static Commands Mission(string column, int level, string plane, string body, string wing, string tail, string engine)
+    {
+        Commands c = Kit.Start();
+        Kit.Run(c, "tap Scaler/MenuScreen/Buttons/Missions", "wait 1",
+            "tap Scaler/MissionScreen/MainPanel/" + column + "/Level" + level, "wait 1",
+            "tap Scaler/AcceptMissionScreen/MainPanel/Accept", "wait 2");
+        Build(c, plane, body, wing, tail, engine);
+        Kit.Run(c, "tap Scaler/FlyButton", "wait 30");
+        return c;
+    }
+
+    public static FlightManager Flight { get { return GameObject.Find("FlightManager").GetComponent<FlightManager>(); } }
+    public static HangarManager Hangar { get { return GameObject.Find("HangarManager").GetComponent<HangarManager>(); } }
+    public static string Result { get { return Kit.Text("GUI/MissionAchieved/TopTitle/TopUI/Mission"); } }
+    public static string Message { get { return Kit.Text("GUI/MissionAchieved/Back/MissionDescription"); } }
+}
