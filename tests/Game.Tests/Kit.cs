@@ -77,17 +77,39 @@ public static class Play
         Choose(c, "EngineButton", plane + " ENGINE " + engine);
     }
 
-    /// <summary>From a fresh start: the mission's level chosen, accepted, the plane built and flown
-    /// until the results are shown.</summary>
-    public static Commands Mission(string column, int level, string plane, string body, string wing, string tail, string engine)
+    /// <summary>From a fresh start: the mission's level opened (the level before it given a
+    /// star), chosen and accepted, the plane built and flown until the results are shown.</summary>
+    public static Commands Mission(MissionInfo.MissionID id, string plane, string body, string wing, string tail, string engine)
     {
         Commands c = Kit.Start();
+        int level = (int)id % 3 + 1;
+        if (level > 1) Kit.Data.SetScore(id - 1, 1, 1);
+        string column = id < MissionInfo.MissionID.Combat1 ? "ReconColumn" : id < MissionInfo.MissionID.Transport1 ? "CombatColumn" : "TransportColumn";
         Kit.Run(c, "tap Scaler/MenuScreen/Buttons/Missions", "wait 1",
             "tap Scaler/MissionScreen/MainPanel/" + column + "/Level" + level, "wait 1",
             "tap Scaler/AcceptMissionScreen/MainPanel/Accept", "wait 2");
         Build(c, plane, body, wing, tail, engine);
         Kit.Run(c, "tap Scaler/FlyButton", "wait 30");
         return c;
+    }
+
+    /// <summary>The flight scene loaded straight away for a mission and a build's stats, as the
+    /// hangar's Fly leaves them.</summary>
+    public static FlightManager Load(MissionInfo.MissionID id, float lift, float consumption)
+    {
+        Program.Register();
+        Commands c = new Commands();
+        Engine.LoadScene("Hangar");
+        Kit.Run(c, "wait 0.1");
+        GameData d = Kit.Data;
+        d.FuselagePart = "Hauler/Fuselage/Body1"; d.WingPart = "Hauler/Wings/Wing1";
+        d.TailPart = "Hauler/Tails/Tail1"; d.EnginePart = "Hauler/Engines/Engine1";
+        d.PlaneWeight = 0.6f; d.PlaneDrag = 0.9f; d.PlaneThrust = 0.5f; d.PlaneLift = lift;
+        d.Consumption = consumption; d.CarryingCapacity = 1; d.Handling = 0.5f; d.Stability = 0.5f;
+        d.CurrentMission = System.Array.Find(Missions.All(), m => m.ID == id) ?? new MissionInfo { ID = id, MissionGoal = "", MissionTitle = "", MissionDescription = "" };
+        Engine.LoadScene("Flight");
+        Kit.Run(c, "wait 0.1");
+        return Flight;
     }
 
     public static FlightManager Flight { get { return GameObject.Find("FlightManager").GetComponent<FlightManager>(); } }
