@@ -56,17 +56,21 @@ public static class Build
         return t;
     }
 
-    /// <summary>Settings, help and about pages as the three screens lay them out.</summary>
-    public static Transform Settings(Transform parent, MonoBehaviour target, string path, string fx, string music)
+    /// <summary>The settings dialog as the three screens lay it out: sound and music toggles, help,
+    /// and an about page where the screen has one.</summary>
+    public static Transform Settings(Transform parent, MonoBehaviour target, bool about)
     {
-        Transform panel = N(parent, path);
+        Transform panel = N(parent, "SettingsPanel");
         Transform options = N(panel, "MainPanel/OptionsPanel");
-        Button(options, "FxOn", target, fx);
-        Button(options, "FxOff", target, fx);
-        Button(options, "MusicOn", target, music);
-        Button(options, "MusicOff", target, music);
+        foreach (string icon in new[] { "FxOn", "FxOff" }) Button(options, icon, target, "ToggleSound");
+        foreach (string icon in new[] { "MusicOn", "MusicOff" }) Button(options, icon, target, "ToggleMusic");
         Button(options, "Help", target, "ToHelpFromSettings");
         Text(panel, "MainPanel/HelpPanel/Text", "HOW TO PLAY");
+        if (about)
+        {
+            Button(options, "About", target, "ToAboutFromSettings");
+            Text(panel, "MainPanel/AboutPanel/Text", "ABOUT");
+        }
         N(panel, "TopPanel/Title");
         return panel;
     }

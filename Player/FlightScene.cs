@@ -100,7 +100,7 @@ public static class FlightScene
         Button(back, "BackButton", f, "BackButton");
         Button(back, "Share", f, "Share");
 
-        Transform settings = f.SettingsPanel = Settings(gui, f, "SettingsPanel", "ToggleSound", "ToggleMusic");
+        Transform settings = f.SettingsPanel = Settings(gui, f, false);
         Transform options = N(settings, "MainPanel/OptionsPanel");
         f.FxOn = N(options, "FxOn"); f.FxOff = N(options, "FxOff");
         f.MusicOn = N(options, "MusicOn"); f.MusicOff = N(options, "MusicOff");

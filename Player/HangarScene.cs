@@ -82,10 +82,8 @@ public static class HangarScene
         Button(nav, "ToMissions", h, "ToMissions");
         Button(nav, "ToMainMenu", h, "ToMainMenu");
 
-        Transform settings = h.SettingsPanel = Settings(scaler, h, "SettingsPanel", "ToggleSound", "ToggleMusic");
+        Transform settings = h.SettingsPanel = Settings(scaler, h, true);
         Transform options = N(settings, "MainPanel/OptionsPanel");
-        Button(options, "About", h, "ToAboutFromSettings");
-        Text(settings, "MainPanel/AboutPanel/Text", "ABOUT");
         h.FxOn = N(options, "FxOn"); h.FxOff = N(options, "FxOff");
         h.MusicOn = N(options, "MusicOn"); h.MusicOff = N(options, "MusicOff");
         h.BackButton = Button(settings, "TopPanel/BackButton", h, "OptionsBackPushed");

@@ -66,10 +66,8 @@ public static class MenuScenes
         Add<UIPanel>(N(scaler, "MainLoadPanel"));
         m.MainLoad = Sprite(scaler, "MainLoadPanel/MainLoad");
 
-        Transform settings = m.SettingsPanel = Settings(scaler, m, "SettingsPanel", "ToggleSound", "ToggleMusic");
+        Transform settings = m.SettingsPanel = Settings(scaler, m, true);
         Transform options = N(settings, "MainPanel/OptionsPanel");
-        Button(options, "About", m, "ToAboutFromSettings");
-        Text(settings, "MainPanel/AboutPanel/Text", "ABOUT");
         m.FxOn = N(options, "FxOn"); m.FxOff = N(options, "FxOff");
         m.MusicOn = N(options, "MusicOn"); m.MusicOff = N(options, "MusicOff");
         m.BackButton = Button(settings, "TopPanel/BackButton", m, "ToMenuFromSettings");
