@@ -1555,7 +1555,7 @@ public class HangarManager : MonoBehaviour
 		Data.TailPart = ToRotate.name + "/Tails/" + ChosenTail.name;
 		Data.EnginePart = ToRotate.name + "/Engines/" + ChosenEngine.name;
 		
-		Data.Camo = ChosenMaterial == PlaneMaterialCamo; 
+		Data.Camo = ChosenMaterial == PlaneMaterialCamo;
 		
 		if(ChosenMissile != null)
 		{

@@ -126,7 +126,6 @@ namespace UnityEngine
             }
             return q.Normalized();
         }
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {

@@ -27,10 +27,10 @@ namespace UnityEngine
         public static int touchCount;
         public static Vector3 acceleration;
         public static float scrollWheel;
-        public static Touch[] touches = new Touch[0];
-        public static Touch GetTouch(int index) { return index < touches.Length ? touches[index] : new Touch(); }
+        /// <summary>The Player gives no finger positions, so a touch has none.</summary>
+        public static Touch GetTouch(int index) { return new Touch(); }
         public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scrollWheel : 0; }
-        internal static void Reset() { touchCount = 0; acceleration = Vector3.zero; scrollWheel = 0; touches = new Touch[0]; }
+        internal static void Reset() { touchCount = 0; acceleration = Vector3.zero; scrollWheel = 0; }
     }
 
     public static class Screen
@@ -59,7 +59,7 @@ namespace UnityEngine
         }
     }
 
-    public class Light : Behaviour { public float intensity = 1; }
+    public class Light : Behaviour { }
 
     public class Texture : Object { }
 

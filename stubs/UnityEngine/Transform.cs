@@ -56,7 +56,6 @@ namespace UnityEngine
             get { return parentT ? parentT.rotation * localRotation : localRotation; }
             set { localRotation = parentT ? Quaternion.Inverse(parentT.rotation) * value : value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
@@ -99,6 +98,5 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform Find(string path) { return FindChild(path); }
     }
 }
