@@ -2743,6 +2743,7 @@ public class HangarManager : MonoBehaviour
 		// off.
 		if(!setActive) {
 			PlaneColor = new Color(0,0,0,0);
+			ChosenMaterial = null;
 			if(ChosenTail != null) {
 				SetFillColor(ChosenTail, TailsFill, WireFrameColorNormal, 0.2f);
 				SetLineColor(ChosenTail, WireFrameColorNormal, 0.6f);

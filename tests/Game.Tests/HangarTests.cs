@@ -146,9 +146,12 @@ public class HangarTests
         Assert.False(Kit.Data.Camo);
 
         Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
-        Play.TapIcon(c, "WHITE PAINT");
+        Play.TapIcon(c, "LIGHT CAMO PAINT");
+        Play.TapIcon(c, "LIGHT CAMO PAINT");
         Assert.Equal("FuselageFill", body.material.name);
         Assert.False(Kit.Get("ArtRoot3D/Falcon/Wings/Wing1").GetComponent<WireFrameLineRenderer>().Off);
+        Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
+        Assert.False(Kit.Data.Camo);
     }
 
     [Fact]
