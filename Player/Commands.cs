@@ -17,7 +17,7 @@ public class Commands
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    public static void Frames(float seconds)
+    static void Frames(float seconds)
     {
         int n = Math.Max(1, (int)Math.Round(seconds / FrameLength));
         for (int i = 0; i < n; i++) Engine.Frame(FrameLength);

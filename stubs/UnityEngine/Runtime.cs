@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float frameLength = 1 / 30f;
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; internal set; }

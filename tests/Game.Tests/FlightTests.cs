@@ -8,8 +8,11 @@ public class FlightTests
     const string Back = "GUI/MissionAchieved/Back";
     const string Bottom = "GUI/FlightGUI/BottomControls";
 
-    static void AssertResult(ID id, bool passes, string message)
+    /// <summary>Flies the build ("AAAB": body, wing, tail, engine) on the mission and checks the
+    /// results panel, the kept score and stars, and the next level.</summary>
+    static void FlyAndCheck(ID id, string plane, string parts, bool passes, string message)
     {
+        Play.Mission(id, plane, parts.Substring(0, 1), parts.Substring(1, 1), parts.Substring(2, 1), parts.Substring(3, 1));
         Assert.Equal(passes ? "MISSION SUCCESS" : "MISSION FAILED", Play.Result);
         Assert.Contains(message, Play.Message);
         Assert.DoesNotContain("%", Play.Message);
@@ -30,8 +33,7 @@ public class FlightTests
     [InlineData(ID.Recon3, "HAULER", "AAAA", false, "lacked the necessary fuel consumption")]
     public void ReconMissionsPassOrFailByTheBuild(ID id, string plane, string parts, bool passes, string message)
     {
-        Play.Mission(id, plane, parts.Substring(0, 1), parts.Substring(1, 1), parts.Substring(2, 1), parts.Substring(3, 1));
-        AssertResult(id, passes, message);
+        FlyAndCheck(id, plane, parts, passes, message);
     }
 
     [Theory]
@@ -43,8 +45,7 @@ public class FlightTests
     [InlineData(ID.Combat3, "HAULER", "BBBB", false, "top speed of MACH 2.")]
     public void CombatMissionsPassOrFailByTheBuild(ID id, string plane, string parts, bool passes, string message)
     {
-        Play.Mission(id, plane, parts.Substring(0, 1), parts.Substring(1, 1), parts.Substring(2, 1), parts.Substring(3, 1));
-        AssertResult(id, passes, message);
+        FlyAndCheck(id, plane, parts, passes, message);
     }
 
     [Theory]
@@ -56,8 +57,7 @@ public class FlightTests
     [InlineData(ID.Transport3, "FALCON", "AAAA", false, "not suitable for transporting cargo")]
     public void TransportMissionsPassOrFailByTheBuild(ID id, string plane, string parts, bool passes, string message)
     {
-        Play.Mission(id, plane, parts.Substring(0, 1), parts.Substring(1, 1), parts.Substring(2, 1), parts.Substring(3, 1));
-        AssertResult(id, passes, message);
+        FlyAndCheck(id, plane, parts, passes, message);
     }
 
     [Fact]
