@@ -104,6 +104,7 @@ public static class FlightScene
         Transform options = N(settings, "MainPanel/OptionsPanel");
         f.FxOn = N(options, "FxOn"); f.FxOff = N(options, "FxOff");
         f.MusicOn = N(options, "MusicOn"); f.MusicOff = N(options, "MusicOff");
+        Button(options, "ToMissions", f, "ToMissions");
         Button(settings, "TopPanel/BackButton", f, "ReturnToSim");
         f.LoadingPanel = Text(gui, "LoadingPanel/Text", "LOADING").transform.parent;
         f.SmokePrefab = Prefab(N(null, "Smoke"));

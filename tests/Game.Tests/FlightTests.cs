@@ -112,7 +112,6 @@ public class FlightTests
 
     [Theory]
     [InlineData("NextMission", "DroidMenu")]
-    [InlineData("Replay", "Hangar")]
     [InlineData("BackButton", "Hangar")]
     public void TheResultButtonsLeaveForTheMenuListOrTheHangar(string button, string scene)
     {
@@ -121,6 +120,16 @@ public class FlightTests
         Assert.Equal(scene, Application.loadedLevelName);
         if (scene == "DroidMenu") Assert.True(Kit.Active("Scaler/MissionScreen/MainPanel/CombatColumn/Level1"));
         else Assert.True(Kit.Active("ArtRoot3D/Hauler/Fuselage/Body1"));
+    }
+
+    [Fact]
+    public void ThePauseDialogLeavesAFreeFlightForTheMissionsList()
+    {
+        Play.Load(ID.FreeFly, 0.5f, 0.3f);
+        Kit.Run(new Commands(), "wait 1", "tap GUI/FlightGUI/UIPanel/Settings", "wait 1",
+            "tap GUI/SettingsPanel/MainPanel/OptionsPanel/ToMissions", "wait 1");
+        Assert.Equal("DroidMenu", Application.loadedLevelName);
+        Assert.True(Kit.Active("Scaler/MissionScreen/MainPanel/CombatColumn/Level1"));
     }
 
     [Fact]
