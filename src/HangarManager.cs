@@ -2242,6 +2242,8 @@ public class HangarManager : MonoBehaviour
 			// Paint is cleared, because the new plane's parts still carry their unpainted
 			// materials.
 			PlaneColor = new Color(0,0,0,0);
+			ChosenMaterial = null;
+			Data.PlaneColor = Color.white;
 			
 			// Parts that belong to another plane are dropped.
 			if(ChosenWing != null && ToRotate != ChosenWing.parent.parent)
@@ -2744,6 +2746,7 @@ public class HangarManager : MonoBehaviour
 		if(!setActive) {
 			PlaneColor = new Color(0,0,0,0);
 			ChosenMaterial = null;
+			Data.PlaneColor = Color.white;
 			if(ChosenTail != null) {
 				SetFillColor(ChosenTail, TailsFill, WireFrameColorNormal, 0.2f);
 				SetLineColor(ChosenTail, WireFrameColorNormal, 0.6f);

@@ -125,17 +125,25 @@ public class HangarTests
     }
 
     [Fact]
-    public void APaintTintsEveryPartTheSamePaintAgainTakesItOffAndCamoFollowsTheLastMaterial()
+    public void APaintTintsEveryPartTheSamePaintAgainOrANewPlaneTakesItOffAndCamoFollowsTheLastMaterial()
     {
         Commands c = FreeFlyHangar();
         Play.Build(c, "FALCON", "A", "A", "A", "A");
         Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
+        Play.TapIcon(c, "LIGHT CAMO PAINT");
+        Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
+        Assert.True(Kit.Data.Camo);
+        Play.Build(c, "HAULER", "A", "A", "A", "A");
+        Assert.False(Kit.Data.Camo);
+        Assert.Equal(Color.white, Kit.Data.PlaneColor);
+
+        Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
         Play.TapIcon(c, "DARK CAMO PAINT");
-        Renderer body = Kit.Get("ArtRoot3D/Falcon/Fuselage/Body1").GetComponent<Renderer>();
+        Renderer body = Kit.Get("ArtRoot3D/Hauler/Fuselage/Body1").GetComponent<Renderer>();
         Assert.Equal("PlaneMaterialCamo", body.material.name);
-        Assert.Equal(new Color(0.2f, 0.2f, 0.2f, 1), Kit.Get("ArtRoot3D/Falcon/Engines/Engine1").GetComponent<Renderer>().material.color);
+        Assert.Equal(new Color(0.2f, 0.2f, 0.2f, 1), Kit.Get("ArtRoot3D/Hauler/Engines/Engine1").GetComponent<Renderer>().material.color);
         Assert.Equal(new Color(0.2f, 0.2f, 0.2f, 1), Kit.Data.PlaneColor);
-        Assert.True(Kit.Get("ArtRoot3D/Falcon/Wings/Wing1").GetComponent<WireFrameLineRenderer>().Off);
+        Assert.True(Kit.Get("ArtRoot3D/Hauler/Wings/Wing1").GetComponent<WireFrameLineRenderer>().Off);
         Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
         Assert.True(Kit.Data.Camo);
 
@@ -149,9 +157,13 @@ public class HangarTests
         Play.TapIcon(c, "LIGHT CAMO PAINT");
         Play.TapIcon(c, "LIGHT CAMO PAINT");
         Assert.Equal("FuselageFill", body.material.name);
-        Assert.False(Kit.Get("ArtRoot3D/Falcon/Wings/Wing1").GetComponent<WireFrameLineRenderer>().Off);
+        Assert.False(Kit.Get("ArtRoot3D/Hauler/Wings/Wing1").GetComponent<WireFrameLineRenderer>().Off);
         Kit.Run(c, "tap " + Buttons + "WeaponsButton", "wait 1");
         Assert.False(Kit.Data.Camo);
+        Kit.Run(c, "tap Scaler/FlyButton", "wait 1");
+        Material flown = Kit.Get("Jet/PlaneSetupRoot/Hauler/Fuselage/Body1").GetComponent<Renderer>().material;
+        Assert.Equal("PlaneMaterial", flown.name);
+        Assert.Equal(Color.white, flown.color);
     }
 
     [Fact]
