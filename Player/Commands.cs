@@ -4,8 +4,8 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// A player's input as typed commands: time passing, taps, pointer and thumbstick drags, device
-/// tilt, collisions, and what a player would see of an object.
+/// A player's input as typed commands: time passing, taps, pointer and thumbstick drags, pinches,
+/// device tilt, collisions, and what a player would see of an object.
 /// </summary>
 public class Commands
 {
@@ -76,6 +76,16 @@ public class Commands
                 }
                 break;
             case "touches": Input.touchCount = int.Parse(w[1]); break;
+            case "pinch":
+                float half = F(w[1]) / 2;
+                int fingers = Input.touchCount;
+                Input.touchCount = 2;
+                Input.touches = new[] { new Touch { position = new Vector2(380 - half, 320), deltaPosition = new Vector2(-half, 0) },
+                    new Touch { position = new Vector2(580 + half, 320), deltaPosition = new Vector2(half, 0) } };
+                Engine.Frame(FrameLength);
+                Input.touchCount = fingers;
+                Input.touches = new Touch[2];
+                break;
             case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
             case "scroll": Input.scrollWheel = F(w[1]); break;
             case "collide":

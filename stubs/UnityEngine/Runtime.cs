@@ -26,10 +26,11 @@ namespace UnityEngine
         public static int touchCount;
         public static Vector3 acceleration;
         public static float scrollWheel;
-        /// <summary>The Player gives no finger positions, so a touch has none.</summary>
-        public static Touch GetTouch(int index) { return new Touch(); }
+        /// <summary>The first fingers' positions and moves this frame, as the Player sets them.</summary>
+        public static Touch[] touches = new Touch[2];
+        public static Touch GetTouch(int index) { return touches[index]; }
         public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scrollWheel : 0; }
-        internal static void Reset() { touchCount = 0; acceleration = Vector3.zero; scrollWheel = 0; }
+        internal static void Reset() { touchCount = 0; touches = new Touch[2]; acceleration = Vector3.zero; scrollWheel = 0; }
     }
 
     public static class Screen

@@ -198,6 +198,17 @@ public class HangarTests
     }
 
     [Fact]
+    public void APinchZoomsTheHangarCamera()
+    {
+        Commands c = FreeFlyHangar();
+        Play.Build(c, "HAULER", "A", "A", "A", "A");
+        Vector3 plane = Kit.Get("ArtRoot3D/Hauler").transform.position;
+        float before = Vector3.Distance(Kit.Get("ArtRoot3D/3DCam").transform.position, plane);
+        Kit.Run(c, "pinch -30", "wait 1");
+        Assert.True(Vector3.Distance(Kit.Get("ArtRoot3D/3DCam").transform.position, plane) < before);
+    }
+
+    [Fact]
     public void TheStatBarsSumThePartsAndClampAtFull()
     {
         Commands c = FreeFlyHangar();
