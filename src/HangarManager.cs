@@ -3166,7 +3166,7 @@ public class HangarManager : MonoBehaviour
 		LockOut -= Time.deltaTime;
 	}
 	/// <summary>
-	/// Idle spin at RotationRate degrees per second. It waits for the drag timer and stops while a
+	/// Idle spin at RotationRate radians per second. It waits for the drag timer and stops while a
 	/// category is being edited.
 	/// </summary>
 	public void UpdateRotation() {

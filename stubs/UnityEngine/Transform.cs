@@ -79,8 +79,8 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        /// <summary>Turns by angle degrees about an axis of its own.</summary>
-        public void RotateAroundLocal(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+        /// <summary>Turns by angle radians about an axis of its own.</summary>
+        public void RotateAroundLocal(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis); }
 
         public void DetachChildren() { foreach (Transform c in new List<Transform>(children)) c.parent = null; }
 

@@ -198,6 +198,16 @@ public class HangarTests
     }
 
     [Fact]
+    public void TheIdlePlaneSpinsHalfARadianASecond()
+    {
+        Commands c = FreeFlyHangar();
+        Play.Choose(c, "FuselageButton", "HAULER BODY A");
+        float y = Kit.Get("ArtRoot3D/Hauler").transform.localRotation.eulerAngles.y;
+        Kit.Run(c, "wait 1");
+        Assert.Equal(y - 0.5f * Mathf.Rad2Deg, Kit.Get("ArtRoot3D/Hauler").transform.localRotation.eulerAngles.y, 1);
+    }
+
+    [Fact]
     public void APinchZoomsTheHangarCamera()
     {
         Commands c = FreeFlyHangar();
