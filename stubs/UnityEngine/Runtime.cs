@@ -71,7 +71,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Shader shader;
         public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; }
@@ -79,8 +78,7 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string property, Color c) { colors[property] = c; }
         public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
-        public void SetFloat(string property, float v) { floats[property] = v; }
-        public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0; }
+        public void SetFloat(string property, float v) { }
     }
 
     public class Renderer : Component

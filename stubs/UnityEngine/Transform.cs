@@ -19,7 +19,6 @@ namespace UnityEngine
             foreach (Transform c in children) if (c) live.Add(c);
             return live.GetEnumerator();
         }
-        public int childCount { get { return children.Count; } }
 
         public Transform root { get { Transform t = this; while (t.parentT) t = t.parentT; return t; } }
 

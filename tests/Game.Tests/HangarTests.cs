@@ -101,7 +101,7 @@ public class HangarTests
         foreach (string b in new[] { "WingsButton", "TailButton", "EngineButton", "WeaponsButton" })
         {
             Kit.Run(c, "tap " + Buttons + b, "wait 1");
-            Assert.Equal(0, Kit.Get(Play.Tray).transform.childCount);
+            Assert.Empty(Kit.Get(Play.Tray).transform);
         }
     }
 
