@@ -20,7 +20,7 @@ public class ChaseCamera : MonoBehaviour {
         Vector3 wantedPosition = target.TransformPoint(0, height, -distance);
 
         // Damp the position
-        transform.position = Vector3.Lerp (transform.position, wantedPosition, damping);
+        transform.position = Vector3.Lerp (transform.position, wantedPosition, Time.deltaTime * damping);
 
        
         if (smoothRotation) 

@@ -245,8 +245,8 @@ public abstract class Mission
         }
 
         SpriteText score = back.FindChild("Score").GetComponent<SpriteText>();
-        // The int is formatted with thousands separators; zero gives an empty string.
-        score.Text = string.Format("{0:#,###,###.##}", Score);
+        // The int is formatted with thousands separators; zero shows as 0.
+        score.Text = string.Format("{0:#,###,##0.##}", Score);
 
         Animator.Instance
                 .WaitFor(back, 0.5f);
@@ -295,8 +295,7 @@ public abstract class Mission
             if (Finished == false)
             {
                 TimeTilEnd -= Time.deltaTime;
-                // The mission finishes with one second still left, not at zero.
-                if (TimeTilEnd <= 1.0F)
+                if (TimeTilEnd <= 0.0F)
                 {
                     TimeTilEnd = 0.0F;
                     FinishedMission();

@@ -31,18 +31,19 @@ public class RollAction : IntervalAction
 
     public override void Update(TimeSpan dt, Transform spr)
     {
-        // This wrapped value is not used below; the torque uses the raw roll.
-        float roll = Jet.Roll;
-        if(roll < 0)
+        // The difference to the target is wrapped into -180 to 180, so the torque takes the short
+        // way round.
+        float roll = RollAngle - Jet.Roll;
+        if(roll < -180)
         {
             roll += 360;
         }
-        if(roll > 360)
+        if(roll > 180)
         {
             roll -= 360;
         }
 
-        float change = RollAngle - Jet.Roll;
+        float change = roll;
 
         // Torque grows with how far the roll is from the target, so it eases off as it gets near.
         Jet.rigidbody.AddRelativeTorque(Vector3.forward * change * 0.01f);

@@ -67,8 +67,13 @@ public class FlightTests
         Commands c = new Commands();
         Kit.Run(c, "wait 1");
         Assert.Equal("BEGIN TEST IN 2", Kit.Text("GUI/FlightGUI/TopControls/MissionText"));
+        ChaseCamera chase = f.MainCam.GetComponent<ChaseCamera>();
+        float trail = Vector3.Distance(chase.transform.position, f.Jet.transform.TransformPoint(0, chase.height, -chase.distance));
+        Assert.Equal(f.Jet.rigidbody.velocity.magnitude / chase.damping, trail, 0);
         Kit.Run(c, "wait 4");
         Assert.StartsWith("MISSION ENDS IN", Kit.Text("GUI/FlightGUI/TopControls/MissionText"));
+        Kit.Run(c, "wait 8.3");
+        Assert.Equal("MISSION ENDS IN 0", Kit.Text("GUI/FlightGUI/TopControls/MissionText"));
         Kit.Run(c, "collide Jet", "wait 2");
         Assert.Equal("MISSION FAILED", Play.Result);
         Assert.Contains("lacked appropriate power to sustain flight", Play.Message);

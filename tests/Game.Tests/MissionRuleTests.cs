@@ -46,6 +46,17 @@ public class MissionRuleTests
     }
 
     [Fact]
+    public void TheSurveillanceRollTurnsTheShortWayRound()
+    {
+        FlightManager f = Started(ID.Recon1, 0.5f);
+        Kit.Run(new Commands(), "wait 9.5");
+        Assert.Equal(1, ((Recon1Mission)f.RunningMission).Phase);
+        f.Jet.transform.rotation = Quaternion.Euler(0, f.Jet.transform.rotation.eulerAngles.y, 350);
+        Kit.Run(new Commands(), "wait 1");
+        Assert.True(f.Jet.Roll > 350 || f.Jet.Roll < 85, "roll " + f.Jet.Roll);
+    }
+
+    [Fact]
     public void Transport2ReportsADistanceShortfallAsSuch()
     {
         Transport2Mission two = (Transport2Mission)Started(ID.Transport2, 0.6f).RunningMission;
