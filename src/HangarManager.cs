@@ -3163,6 +3163,7 @@ public class HangarManager : MonoBehaviour
 	public void UpdateTimers() {
 		ElapsedTime += Time.deltaTime;
 		DraggingTimer -= Time.deltaTime;
+		CameraZoomInTimer -= Time.deltaTime;
 		LockOut -= Time.deltaTime;
 	}
 	/// <summary>
