@@ -508,8 +508,12 @@ public class FlightManager : MonoBehaviour
 	
 	public void ToMissions()
 	{
-		Data.LoadToMissions = true;
-		StartCoroutine(LoadScene(MenuScene));
+		if(LockOut <= 0)
+		{
+			LockOut = 100;
+			Data.LoadToMissions = true;
+			StartCoroutine(LoadScene(MenuScene));
+		}
 	}
 	
 	public void ToHelpFromSettings()

@@ -17,7 +17,7 @@ public class HudFPS : MonoBehaviour {
 	{
 		TimeLeft -= Time.deltaTime;
 		// A timeScale of 0 makes the reading zero.
-		Accumulated += Time.timeScale/Time.deltaTime;
+		Accumulated += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0;
 		++Frames;
 
 		// The average covers UpdateInterval seconds, so by default the text refreshes twice a

@@ -32,6 +32,8 @@ public class MenuManager : MonoBehaviour
 	
 	
 	int SwitchTo;
+	// The settings back button's method, kept for the return from help or about.
+	string OptionsBackMethod;
 	public string ResultsScene;
 	public string HangarScene;
 	
@@ -368,7 +370,7 @@ public class MenuManager : MonoBehaviour
 			panel3.gameObject.SetActiveRecursively(false);
 			panel4.gameObject.SetActiveRecursively(false);
 			
-			BackButton.methodToInvoke = "ToMenuFromSettings";
+			BackButton.methodToInvoke = OptionsBackMethod;
 			
 			// Icon states are refreshed from Data whenever options are shown, since they may have
 			// changed since the panel was last visible.
@@ -596,9 +598,8 @@ public class MenuManager : MonoBehaviour
 		}
 		SpriteText score = panel2.FindChild("LastScore").GetComponent<SpriteText>();
 		
-		// A custom format with no zero placeholder turns 0 into an empty string; 1234567 shows as
-		// "1,234,567".
-		score.Text = string.Format("{0:#,###,###.##}",currentScore);
+		// 1234567 shows as "1,234,567" and 0 as "0".
+		score.Text = string.Format("{0:#,###,##0.##}",currentScore);
 		
 		Transform star1 = panel2.FindChild("Star1");
 		
@@ -818,6 +819,7 @@ public class MenuManager : MonoBehaviour
 			{
 				BackButton.methodToInvoke = "ToAcceptFromOptions";
 			}
+			OptionsBackMethod = BackButton.methodToInvoke;
 			
 			
 			if (Data.FX)
@@ -1212,7 +1214,7 @@ public class MenuManager : MonoBehaviour
 		int score = Data.Scores[(int)Data.CurrentMission.ID];
 		int star = Data.Stars[(int)Data.CurrentMission.ID];
 		
-		mScore.Text = string.Format("{0:#,###,###.##}",score);
+		mScore.Text = string.Format("{0:#,###,##0.##}",score);
 		
 		
 		Transform star1 = AcceptMissionScreen.FindChild("MainPanel/Star1");

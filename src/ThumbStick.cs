@@ -78,6 +78,7 @@ public class ThumbStick : MonoBehaviour {
         {
             // Releasing or sliding off the panel springs the stick back to rest over 0.1 seconds.
             Animator.Instance.MoveTo(Stick.transform, originalPosition, Space.Self, 0.1f);
+            MouseID = -1;
         }
     }
 

@@ -7,7 +7,7 @@ public class Transport3Mission : Mission
 	public Transport3Mission(FlightManager manager) : base (manager) 
 	{
 		// FinishedMission overwrites this value.
-		this.TargetWeight = this.Jet.Weight + manager.Data.CurrentMission.TargetSpeed;
+		this.TargetWeight = this.Jet.Weight + manager.Data.CurrentMission.TargetWeight;
 
 		this.Jet.EngineThrust = this.Jet.MaxThrust / 2f;
 		this.Jet.CurrentFuel = this.Jet.TotalFuel;
