@@ -33,17 +33,15 @@ public class RollAction : IntervalAction
     {
         // The difference to the target is wrapped into -180 to 180, so the torque takes the short
         // way round.
-        float roll = RollAngle - Jet.Roll;
-        if(roll < -180)
+        float change = RollAngle - Jet.Roll;
+        if(change < -180)
         {
-            roll += 360;
+            change += 360;
         }
-        if(roll > 180)
+        if(change > 180)
         {
-            roll -= 360;
+            change -= 360;
         }
-
-        float change = roll;
 
         // Torque grows with how far the roll is from the target, so it eases off as it gets near.
         Jet.rigidbody.AddRelativeTorque(Vector3.forward * change * 0.01f);
