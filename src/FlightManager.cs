@@ -74,14 +74,16 @@ public class FlightManager : MonoBehaviour
 	public bool Crashed;
 
 	/// <summary>
-	/// Shows the loading panel and hides settings, then polls the async load each frame until it
-	/// finishes. Assets are unloaded before and after so the old scene's assets can be freed.
+	/// Shows the loading panel, hides settings and ends a crash's slow motion, then polls the async
+	/// load each frame until it finishes. Assets are unloaded before and after so the old scene's
+	/// assets can be freed.
 	/// </summary>
 	IEnumerator LoadScene(string scene)
 	{
 		Resources.UnloadUnusedAssets ();
 		LoadingPanel.gameObject.SetActiveRecursively(true);
 		SettingsPanel.gameObject.SetActiveRecursively(false);
+		Time.timeScale = 1f;
 		LoadingOperation = Application.LoadLevelAsync(scene);
 		while (!LoadingOperation.isDone)
 		{

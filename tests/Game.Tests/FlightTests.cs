@@ -91,6 +91,8 @@ public class FlightTests
         foreach (string part in new[] { "Fuselage/Body1", "Wings/Wing1", "Tails/Tail1", "Engines/Engine1" })
             Assert.NotNull(Kit.Get("Jet/PlaneSetupRoot/Hauler/" + part).GetComponent<Rigidbody>());
         Assert.NotNull(Kit.Get("Jet/PlaneSetupRoot/Hauler/Wings/Wing1/Smoke(Clone)"));
+        Kit.Run(c, "tap GUI/FlightGUI/UIPanel/Settings", "wait 3", "tap GUI/SettingsPanel/MainPanel/OptionsPanel/ToMissions");
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
