@@ -140,7 +140,7 @@ public class FlightManager : MonoBehaviour
 		Transform tailfin = PlaneSetupRoot.FindChild(Data.TailPart);
 		Transform engine = PlaneSetupRoot.FindChild(Data.EnginePart);
 		Transform wing = PlaneSetupRoot.FindChild(Data.WingPart);
-		Transform riddle = PlaneSetupRoot.FindChild(Data.MissilePart);
+		Transform missile = PlaneSetupRoot.FindChild(Data.MissilePart);
 		
 		fuselage.gameObject.SetActiveRecursively(true);
 		tailfin.gameObject.SetActiveRecursively(true);
@@ -151,9 +151,9 @@ public class FlightManager : MonoBehaviour
 		wing.FindChild("Weapons").gameObject.SetActiveRecursively(false);
 		wing.FindChild("Weapons").gameObject.active = true;
 
-		if(riddle != null) {
-			riddle.gameObject.SetActiveRecursively(true);
-			ResetPlaneMaterials(riddle, Data.PlaneColor);
+		if(missile != null) {
+			missile.gameObject.SetActiveRecursively(true);
+			ResetPlaneMaterials(missile, Data.PlaneColor);
 		}
 		
 		ResetPlaneMaterials(fuselage, Data.PlaneColor);
@@ -895,7 +895,7 @@ public class FlightManager : MonoBehaviour
 		{
 			// Above 700 the display switches to Mach using 761.2 per Mach, so 761 shows as about
 			// "MACH 1".
-			float mach = displaySpeed / (float) 761.2;
+			float mach = displaySpeed / 761.2f;
 			DisplaySpeed.Text = "MACH " + mach.ToString("#.##");
 		}
 		
