@@ -161,25 +161,25 @@ public class FlightControls : MonoBehaviour
 			// Roll input from the stick is only read while the stick is not pushed hard forward or
 			// back.
 			if (Mathf.Abs(FlightStick.NormalizedY) < 0.5f)
-				torqueY = 0.1f * (float)FlightStick.NormalizedX * FlightManager.Data.Handling;
+				torqueY = 0.1f * FlightStick.NormalizedX * FlightManager.Data.Handling;
 
 			if (CurrentSpeed > 1000)
 				{
 				// Pitch authority falls as speed rises and is scaled down by Stability. At 150 or
 				// below, torqueX is left at zero.
-				torqueX = 100f * (float)FlightStick.NormalizedY * (1 - FlightManager.Data.Stability);
+				torqueX = 100f * FlightStick.NormalizedY * (1 - FlightManager.Data.Stability);
 				}
 			else if (CurrentSpeed > 700)
 				{
-				torqueX = 400f * (float)FlightStick.NormalizedY * (1 - FlightManager.Data.Stability);
+				torqueX = 400f * FlightStick.NormalizedY * (1 - FlightManager.Data.Stability);
 				}
 			else if (CurrentSpeed > 150)
 				{
-				torqueX = 1000f * (float)FlightStick.NormalizedY * (1 - FlightManager.Data.Stability);
+				torqueX = 1000f * FlightStick.NormalizedY * (1 - FlightManager.Data.Stability);
 				}
 			// The thrust stick changes thrust by up to 25 per frame, clamped to the range 0 to
 			// MaxThrust.
-			EngineThrust += 25 * (float)ThrustStick.NormalizedY;
+			EngineThrust += 25 * ThrustStick.NormalizedY;
 			if (EngineThrust <= 0)
 				{
 				EngineThrust = 0;
@@ -192,17 +192,15 @@ public class FlightControls : MonoBehaviour
 
 
 		Vector3 velocityReverse = -rigidbody.velocity;
-		Vector3 stretchedReverse = velocityReverse;
 
-		// Velocity along the local up axis becomes the angle-of-attack term and the -0.017453292
-		// factor scales it by degrees-to-radians with the sign flipped, so a plane sinking
-		// belly-first gets a positive value. Velocity (0,-10,0) on a level plane gives 0.1745.
-		float actualAngleOfAttack = -0.017453292f * Vector3.Dot(rigidbody.velocity, transform.up);
-		float angleOfAttackSide = -0.017453292f * Vector3.Dot(rigidbody.velocity, transform.right);
+		// Velocity along the local up axis becomes the angle-of-attack term, scaled by
+		// degrees-to-radians with the sign flipped, so a plane sinking belly-first gets a positive
+		// value. Velocity (0,-10,0) on a level plane gives 0.1745.
+		float actualAngleOfAttack = -Mathf.Deg2Rad * Vector3.Dot(rigidbody.velocity, transform.up);
+		float angleOfAttackSide = -Mathf.Deg2Rad * Vector3.Dot(rigidbody.velocity, transform.right);
 		// Dynamic pressure from the displayed speed, which is 1.25 times the real velocity
 		// magnitude from the previous frame. At 400 it is 0.000123 * 80000 = 9.84.
 		float q = AirDensity * (CurrentSpeed * CurrentSpeed / 2);
-		float GravityForce = Weight;
 		// When this test passes, WingArea is set to zero, so lift stays off for every later frame
 		// and FlightManager is told through NoLift.
 		if (WingArea / 400f <= 0.3f && AirDrag / 0.7f >= 0.3f)
@@ -372,10 +370,10 @@ public class FlightControls : MonoBehaviour
 					}
 				}
 			}
-		WeightVector = Vector3.down * GravityForce;
+		WeightVector = Vector3.down * Weight;
 		ThrustForceVector = transform.forward * thrustCoefficient;
 		LiftVector = transform.up * liftCoefficient;
-		DragVector = stretchedReverse * dragCoefficient;
+		DragVector = velocityReverse * dragCoefficient;
 		SideSlip = Vector3.right* sideSlipCoefficient;
 		RollTorque = Vector3.forward * rollCoEfficient;
 		YawTorque = Vector3.up * yawCoEfficient;
