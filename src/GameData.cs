@@ -220,16 +220,14 @@ public class GameData : MonoBehaviour {
 		// subset 1
 		if (id == MissionInfo.MissionID.Combat2)
 		{
-			// Indices here are raw positions in Stars, so they must stay in step with the
-			// numbering of MissionInfo.MissionID.
-			if (Stars[3]  > 0)
+			if (Stars[(int)MissionInfo.MissionID.Combat1]  > 0)
 			{
 				return true;
 			}
 		}
 		if (id == MissionInfo.MissionID.Combat3)
 		{
-			if (Stars[4]  > 0)
+			if (Stars[(int)MissionInfo.MissionID.Combat2]  > 0)
 			{
 				return true;
 			}
@@ -238,20 +236,20 @@ public class GameData : MonoBehaviour {
 		
 		// subset 3:
 		//recon level
-		if ((int)id == 0)
+		if (id == MissionInfo.MissionID.Recon1)
 		{
 		 	return true;
 		}
 		if (id == MissionInfo.MissionID.Recon2)
 		{
-			if (Stars[0]  > 0)
+			if (Stars[(int)MissionInfo.MissionID.Recon1]  > 0)
 			{
 				return true;
 			}
 		}		
 		if (id == MissionInfo.MissionID.Recon3)
 		{
-			if (Stars[1]  > 0)
+			if (Stars[(int)MissionInfo.MissionID.Recon2]  > 0)
 			{
 				return true;
 			}
@@ -264,14 +262,14 @@ public class GameData : MonoBehaviour {
 		}
 		if (id == MissionInfo.MissionID.Transport2)
 		{
-			if (Stars[6]  > 0)
+			if (Stars[(int)MissionInfo.MissionID.Transport1]  > 0)
 			{
 				return true;
 			}
 		}		
 		if (id == MissionInfo.MissionID.Transport3)
 		{
-			if (Stars[7]  > 0)
+			if (Stars[(int)MissionInfo.MissionID.Transport2]  > 0)
 			{
 				return true;
 			}
