@@ -37,9 +37,9 @@ public class CameraDampingAction : IntervalAction
     {
         // Fraction of the interval elapsed, clamped to 0..1; for example 500 ms of 2000 ms gives
         // 0.25.
-        float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
-        lef = Mathf.Clamp(lef, 0, 1);
-        ChaseCam.damping = StartDamp + lef * (EndDamp - StartDamp);
+        float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+        fraction = Mathf.Clamp(fraction, 0, 1);
+        ChaseCam.damping = StartDamp + fraction * (EndDamp - StartDamp);
         
         
         base.Update(dt, spr);

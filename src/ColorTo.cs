@@ -8,7 +8,7 @@ public class ColorTo : IntervalAction
 {
 
     Color _dest;
-    Color _startPosition;
+    Color _startColor;
     PackedSprite _spr;
     public ColorTo(Transform obj, Color destination, TimeSpan timetoTake)
         : base(obj, timetoTake)
@@ -25,7 +25,7 @@ public class ColorTo : IntervalAction
 
     public override void Start(Transform obj)
     {
-        _startPosition = _spr.color;
+        _startColor = _spr.color;
         
         base.Start(obj);
     }
@@ -39,8 +39,8 @@ public class ColorTo : IntervalAction
     {
 
         // Not clamped here; Stop writes the exact destination at the end.
-        float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
-        _spr.SetColor(Color.Lerp(_startPosition, _dest, lef));
+        float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+        _spr.SetColor(Color.Lerp(_startColor, _dest, fraction));
         base.Update(dt, spr);
     }
 }

@@ -35,9 +35,9 @@ public class EngineAction : IntervalAction
     public override void Update(TimeSpan dt, Transform spr)
     {
         // For example, thrust 0 to 100 over 4 s is 25 after 1 s.
-        float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
-        lef = Mathf.Clamp(lef, 0, 1);
-        Jet.EngineThrust = StartThrust + lef * (EndThrust - StartThrust);
+        float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+        fraction = Mathf.Clamp(fraction, 0, 1);
+        Jet.EngineThrust = StartThrust + fraction * (EndThrust - StartThrust);
         base.Update(dt, spr);
     }
 }

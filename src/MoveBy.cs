@@ -48,14 +48,14 @@ public class MoveBy : IntervalAction
 		// Skipped for a zero duration to avoid dividing by zero; Stop still snaps to the target.
 		if (_timeToTake.TotalMilliseconds != 0)
         {
-            float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+            float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
 
-            lef = Mathf.Clamp(lef, 0, 1);
+            fraction = Mathf.Clamp(fraction, 0, 1);
 
             if (_space == Space.Self)
-                spr.localPosition = Vector3.Lerp(_startPosition, _dest, lef);
+                spr.localPosition = Vector3.Lerp(_startPosition, _dest, fraction);
             else
-                spr.position = Vector3.Lerp(_startPosition, _dest, lef);
+                spr.position = Vector3.Lerp(_startPosition, _dest, fraction);
 		}	
         base.Update(dt, spr);
     }

@@ -8,7 +8,7 @@ public class RotateTo : IntervalAction
 {
 
     Quaternion _dest;
-	Quaternion _startPosition;
+	Quaternion _startRotation;
 	Space _space;
 
     public RotateTo(Transform obj, Quaternion destination, TimeSpan timetoTake, Space space)
@@ -23,11 +23,11 @@ public class RotateTo : IntervalAction
     {
 		if (_space == Space.Self)
         {
-            _startPosition = obj.localRotation;
+            _startRotation = obj.localRotation;
         }
         else
         {
-            _startPosition = obj.rotation;
+            _startRotation = obj.rotation;
         }
         base.Start(obj);
     }
@@ -42,16 +42,16 @@ public class RotateTo : IntervalAction
     }
     public override void Update(TimeSpan dt,Transform spr)
     {
-		float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+		float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
 
-       	lef = Mathf.Clamp(lef, 0, 1);
+       	fraction = Mathf.Clamp(fraction, 0, 1);
 
 		// Slerp keeps the rotation unit-length at every step, unlike a plain lerp of the
 		// components.
 		if (_space == Space.Self)
-			spr.localRotation = Quaternion.Slerp(_startPosition, _dest, lef);
+			spr.localRotation = Quaternion.Slerp(_startRotation, _dest, fraction);
 		else
-			spr.rotation = Quaternion.Slerp(_startPosition, _dest, lef);
+			spr.rotation = Quaternion.Slerp(_startRotation, _dest, fraction);
 		
 		base.Update(dt,spr);
 		

@@ -8,7 +8,7 @@ public class ScaleTo : IntervalAction
 {
 
 	Vector3 _dest;
-	Vector3 _startPosition;
+	Vector3 _startScale;
 	
     public ScaleTo(Transform obj,Vector3 destination,TimeSpan timetoTake)
         : base(obj,timetoTake)
@@ -21,7 +21,7 @@ public class ScaleTo : IntervalAction
     public override void Start(Transform obj)
     {
 		
-        _startPosition = obj.localScale;
+        _startScale = obj.localScale;
         
         base.Start(obj);
     }
@@ -35,12 +35,12 @@ public class ScaleTo : IntervalAction
         // Skipped for zero durations to avoid dividing by zero; Stop applies the final scale.
         if (_timeToTake.TotalMilliseconds > 0)
         {
-            float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+            float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
 
-            lef = Mathf.Clamp(lef, 0, 1);
+            fraction = Mathf.Clamp(fraction, 0, 1);
 
 		
-            spr.localScale = Vector3.Lerp(_startPosition, _dest, lef);
+            spr.localScale = Vector3.Lerp(_startScale, _dest, fraction);
         }
 		base.Update(dt,spr);
     }

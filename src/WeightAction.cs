@@ -36,9 +36,9 @@ public class WeightAction : IntervalAction
     public override void Update(TimeSpan dt, Transform spr)
     {
         // Not clamped; with a zero interval this divides by zero.
-        float lef = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
+        float fraction = (float)(_currentTime.TotalMilliseconds / _timeToTake.TotalMilliseconds);
         
-        float w = StartWeight + (EndWeight - StartWeight) * lef;
+        float w = StartWeight + (EndWeight - StartWeight) * fraction;
         Jet.Weight = w;
         base.Update(dt, spr);
     }
