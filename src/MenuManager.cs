@@ -143,7 +143,7 @@ public class MenuManager : MonoBehaviour
 		
 		// The layout is authored for a 320 pixel tall screen; on a 640 pixel tall screen scale is
 		// 2 and everything under "Scaler" doubles in x and y.
-		float scale = (float)Screen.height / (float)320;
+		float scale = Screen.height / 320f;
 		
 		GameObject.Find("Scaler").transform.localScale = new Vector3(scale,scale,1);
 		
@@ -193,8 +193,8 @@ public class MenuManager : MonoBehaviour
 		}
 		
 		// Missing keys default to 1, so sound effects and music are on for a fresh install.
-		Data.Music = PlayerPrefs.GetInt("MUSIC",1) == 1 ? true : false;
-		Data.FX = PlayerPrefs.GetInt("FX",1) == 1 ? true : false;
+		Data.Music = PlayerPrefs.GetInt("MUSIC",1) == 1;
+		Data.FX = PlayerPrefs.GetInt("FX",1) == 1;
 		
 		// Must follow reading the MUSIC preference, because PlaySound only starts the background
 		// track when Data.Music is true.
@@ -335,18 +335,18 @@ public class MenuManager : MonoBehaviour
 	}
 	/// <summary>
 	/// Slides the settings main panel down by half a slide; SwitchOptions runs when that move ends.
-	/// a is 0 for options, 1 for help, 2 for about.
+	/// subDialog is 0 for options, 1 for help, 2 for about.
 	/// </summary>
-	public void ShowSubDialog(int a)
+	public void ShowSubDialog(int subDialog)
 	{
-		Transform panel = CurrentDialog.FindChild("MainPanel");
+		Transform mainPanel = CurrentDialog.FindChild("MainPanel");
 		
-		Animator.Instance.MoveBy(panel,new Vector3(0,-400,0),Space.World,TimeToSlide / 2);
-		Animator.Instance.Callback(panel,SwitchOptions);
+		Animator.Instance.MoveBy(mainPanel,new Vector3(0,-400,0),Space.World,TimeToSlide / 2);
+		Animator.Instance.Callback(mainPanel,SwitchOptions);
 		
 		// Set after queuing the callback; this still works because the callback only fires once
 		// the move has finished.
-		SwitchTo = a;
+		SwitchTo = subDialog;
 		
 	}
 	
@@ -356,63 +356,62 @@ public class MenuManager : MonoBehaviour
 	/// </summary>
 	public void SwitchOptions()
 	{
-		Transform panel = CurrentDialog.FindChild("MainPanel");
-		Transform panel2 = CurrentDialog.FindChild("MainPanel/OptionsPanel");
+		Transform mainPanel = CurrentDialog.FindChild("MainPanel");
+		Transform optionsPanel = CurrentDialog.FindChild("MainPanel/OptionsPanel");
 			
-		Transform panel3 = CurrentDialog.FindChild("MainPanel/HelpPanel");
-		Transform panel4 = CurrentDialog.FindChild("MainPanel/AboutPanel");
+		Transform helpPanel = CurrentDialog.FindChild("MainPanel/HelpPanel");
+		Transform aboutPanel = CurrentDialog.FindChild("MainPanel/AboutPanel");
 		
 		if (SwitchTo == 0)
 		{
 			
 			
-			panel2.gameObject.SetActiveRecursively(true);
-			panel3.gameObject.SetActiveRecursively(false);
-			panel4.gameObject.SetActiveRecursively(false);
+			optionsPanel.gameObject.SetActiveRecursively(true);
+			helpPanel.gameObject.SetActiveRecursively(false);
+			aboutPanel.gameObject.SetActiveRecursively(false);
 			
 			BackButton.methodToInvoke = OptionsBackMethod;
 			
 			// Icon states are refreshed from Data whenever options are shown, since they may have
 			// changed since the panel was last visible.
-			Transform panel5 = SettingsPanel;
 			if (Data.FX)
 			{
-				panel5.FindChild("MainPanel/OptionsPanel/FxOff").gameObject.SetActiveRecursively(false);
-				panel5.FindChild("MainPanel/OptionsPanel/FxOn").gameObject.SetActiveRecursively(true);	
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/FxOff").gameObject.SetActiveRecursively(false);
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/FxOn").gameObject.SetActiveRecursively(true);	
 			}
 			else
 			{
-				panel5.FindChild("MainPanel/OptionsPanel/FxOff").gameObject.SetActiveRecursively(true);
-				panel5.FindChild("MainPanel/OptionsPanel/FxOn").gameObject.SetActiveRecursively(false);	
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/FxOff").gameObject.SetActiveRecursively(true);
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/FxOn").gameObject.SetActiveRecursively(false);	
 			}
 			
 			if (Data.Music)
 			{
-				panel5.FindChild("MainPanel/OptionsPanel/MusicOff").gameObject.SetActiveRecursively(false);
-				panel5.FindChild("MainPanel/OptionsPanel/MusicOn").gameObject.SetActiveRecursively(true);	
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/MusicOff").gameObject.SetActiveRecursively(false);
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/MusicOn").gameObject.SetActiveRecursively(true);	
 			}
 			else
 			{
-				panel5.FindChild("MainPanel/OptionsPanel/MusicOn").gameObject.SetActiveRecursively(false);
-				panel5.FindChild("MainPanel/OptionsPanel/MusicOff").gameObject.SetActiveRecursively(true);	
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/MusicOn").gameObject.SetActiveRecursively(false);
+				SettingsPanel.FindChild("MainPanel/OptionsPanel/MusicOff").gameObject.SetActiveRecursively(true);	
 			}
 		}
 		else if (SwitchTo == 1)
 		{
-			panel2.gameObject.SetActiveRecursively(false);
-			panel3.gameObject.SetActiveRecursively(true);
-			panel4.gameObject.SetActiveRecursively(false);
+			optionsPanel.gameObject.SetActiveRecursively(false);
+			helpPanel.gameObject.SetActiveRecursively(true);
+			aboutPanel.gameObject.SetActiveRecursively(false);
 			BackButton.methodToInvoke = "ToSettingsFromHelp";
 		}
 		else if (SwitchTo == 2)
 		{
-			panel2.gameObject.SetActiveRecursively(false);
-			panel3.gameObject.SetActiveRecursively(false);
-			panel4.gameObject.SetActiveRecursively(true);
+			optionsPanel.gameObject.SetActiveRecursively(false);
+			helpPanel.gameObject.SetActiveRecursively(false);
+			aboutPanel.gameObject.SetActiveRecursively(true);
 			BackButton.methodToInvoke = "ToSettingsFromAbout";
 		}
-		Animator.Instance.MoveBy(panel,new Vector3(0,400,0),Space.World,TimeToSlide / 2);
-		Animator.Instance.Callback(panel,PlayLockSound);
+		Animator.Instance.MoveBy(mainPanel,new Vector3(0,400,0),Space.World,TimeToSlide / 2);
+		Animator.Instance.Callback(mainPanel,PlayLockSound);
 	}
 	
 	public void Slot1Pushed()
@@ -450,18 +449,18 @@ public class MenuManager : MonoBehaviour
 	{
 		if (LockOut <= 0)
 		{
-			Transform panel =  CurrentDialog.FindChild("FirstPanel");
-		 	Transform panel2 =  CurrentDialog.FindChild("MainPanel");
+			Transform firstPanel =  CurrentDialog.FindChild("FirstPanel");
+		 	Transform mainPanel =  CurrentDialog.FindChild("MainPanel");
 		
 			LockOut = TimeToSlide;
-		 	Animator.Instance.MoveBy(panel,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
-		 	Animator.Instance.MoveBy(panel2,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
+		 	Animator.Instance.MoveBy(firstPanel,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
+		 	Animator.Instance.MoveBy(mainPanel,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
 		 
-		 	Animator.Instance.Callback(panel2,SavedReturning);
+		 	Animator.Instance.Callback(mainPanel,SavedReturning);
 		 
-		 	Animator.Instance.MoveBy(panel,new Vector3(0,800,0),Space.World,TimeToSlide / 2);
-		 	Animator.Instance.MoveBy(panel2,new Vector3(0,800,0),Space.World,TimeToSlide / 2);	
-		 	Animator.Instance.Callback(panel2,PlayLockSound);
+		 	Animator.Instance.MoveBy(firstPanel,new Vector3(0,800,0),Space.World,TimeToSlide / 2);
+		 	Animator.Instance.MoveBy(mainPanel,new Vector3(0,800,0),Space.World,TimeToSlide / 2);	
+		 	Animator.Instance.Callback(mainPanel,PlayLockSound);
 		
 			
 		 	UIButton btn = CurrentDialog.FindChild("TopPanel/BackButton").GetComponent<UIButton>();
@@ -476,17 +475,17 @@ public class MenuManager : MonoBehaviour
 	
 	public void SavedReturning()
 	{
-		Transform panel =  CurrentDialog.FindChild("FirstPanel");
-		Transform panel2 =  CurrentDialog.FindChild("MainPanel");
+		Transform firstPanel =  CurrentDialog.FindChild("FirstPanel");
+		Transform mainPanel =  CurrentDialog.FindChild("MainPanel");
 		
-		panel.gameObject.SetActiveRecursively(true);
-		panel2.gameObject.SetActiveRecursively(false);
+		firstPanel.gameObject.SetActiveRecursively(true);
+		mainPanel.gameObject.SetActiveRecursively(false);
 			
 		// A slot is only selectable when its stored PLANESCORE is above zero; empty slots have no
 		// icon and a disabled button.
 		for (int i = 0; i < 5;i++)
 		{
-			Transform p = panel.FindChild("Slot" + (i + 1));
+			Transform p = firstPanel.FindChild("Slot" + (i + 1));
 			UIButton button = p.GetComponent<UIButton>();
 					
 			int score = PlayerPrefs.GetInt("PLANESCORE"+i,0);
@@ -517,8 +516,8 @@ public class MenuManager : MonoBehaviour
 	{
 		if (LockOut <= 0)
 		{
-			Transform panel =  CurrentDialog.FindChild("FirstPanel");
-			Transform panel2 =  CurrentDialog.FindChild("MainPanel");
+			Transform firstPanel =  CurrentDialog.FindChild("FirstPanel");
+			Transform mainPanel =  CurrentDialog.FindChild("MainPanel");
 		
 			LockOut = TimeToSlide;
 			
@@ -526,15 +525,15 @@ public class MenuManager : MonoBehaviour
 			
 			
 			
-			Animator.Instance.MoveBy(panel,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
-			Animator.Instance.MoveBy(panel2,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
-			Animator.Instance.Callback(panel2,SetCraftInfo);
+			Animator.Instance.MoveBy(firstPanel,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
+			Animator.Instance.MoveBy(mainPanel,new Vector3(0,-800,0),Space.World,TimeToSlide / 2);
+			Animator.Instance.Callback(mainPanel,SetCraftInfo);
 		
 		
-			Animator.Instance.MoveBy(panel,new Vector3(0,800,0),Space.World,TimeToSlide / 2);
-			Animator.Instance.MoveBy(panel2,new Vector3(0,800,0),Space.World,TimeToSlide / 2);	
+			Animator.Instance.MoveBy(firstPanel,new Vector3(0,800,0),Space.World,TimeToSlide / 2);
+			Animator.Instance.MoveBy(mainPanel,new Vector3(0,800,0),Space.World,TimeToSlide / 2);	
 		
-			Animator.Instance.Callback(panel2,PlayLockSound);
+			Animator.Instance.Callback(mainPanel,PlayLockSound);
 			
 			UIButton btn = CurrentDialog.FindChild("TopPanel/BackButton").GetComponent<UIButton>();
 			
@@ -545,11 +544,11 @@ public class MenuManager : MonoBehaviour
 	public void SetCraftInfo()
 	{
 		Debug.Log("SETTING UP CRAFT INFO ");
-		Transform panel =  CurrentDialog.FindChild("FirstPanel");
-		Transform panel2 =  CurrentDialog.FindChild("MainPanel");
+		Transform firstPanel =  CurrentDialog.FindChild("FirstPanel");
+		Transform mainPanel =  CurrentDialog.FindChild("MainPanel");
 		
-		panel.gameObject.SetActiveRecursively(false);
-		panel2.gameObject.SetActiveRecursively(true);
+		firstPanel.gameObject.SetActiveRecursively(false);
+		mainPanel.gameObject.SetActiveRecursively(true);
 		
 		// WhichPlane must already be set by one of the SlotNPushed handlers; it is used as the
 		// suffix of every PlayerPrefs key read here.
@@ -568,17 +567,17 @@ public class MenuManager : MonoBehaviour
 		// Stat bars are scaled along x only; a stored drag of 0.5 gives a fill width scale of 7.
 		float scale = 14;
 		
-		Transform dragScale = panel2.FindChild("Drag/Fill");
-		Transform liftScale = panel2.FindChild("Lift/Fill");
-		Transform weightScale = panel2.FindChild("Weight/Fill");
-		Transform thrustScale = panel2.FindChild("Thrust/Fill");
+		Transform dragScale = mainPanel.FindChild("Drag/Fill");
+		Transform liftScale = mainPanel.FindChild("Lift/Fill");
+		Transform weightScale = mainPanel.FindChild("Weight/Fill");
+		Transform thrustScale = mainPanel.FindChild("Thrust/Fill");
 	
 		dragScale.localScale = new Vector3(scale * drag,1,1);
 		liftScale.localScale = new Vector3(scale * lift,1,1);
 		weightScale.localScale = new Vector3(scale * weight,1,1);
 		thrustScale.localScale = new Vector3(scale * thrust,1,1);	
 		
-		UIButton FBButton = panel2.FindChild("FaceBook").GetComponent<UIButton>();
+		UIButton FBButton = mainPanel.FindChild("FaceBook").GetComponent<UIButton>();
 		
 		SpriteText faceBookButtonText = FBButton.transform.FindChild("TEXT").GetComponent<SpriteText>();
 		
@@ -596,16 +595,16 @@ public class MenuManager : MonoBehaviour
 			faceBookButtonText.Text = "LOGIN";
 			FBButton.methodToInvoke = "FaceBookPushed";
 		}
-		SpriteText score = panel2.FindChild("LastScore").GetComponent<SpriteText>();
+		SpriteText score = mainPanel.FindChild("LastScore").GetComponent<SpriteText>();
 		
 		// 1234567 shows as "1,234,567" and 0 as "0".
 		score.Text = string.Format("{0:#,###,##0.##}",currentScore);
 		
-		Transform star1 = panel2.FindChild("Star1");
+		Transform star1 = mainPanel.FindChild("Star1");
 		
-		Transform star2 = panel2.FindChild("Star2");
+		Transform star2 = mainPanel.FindChild("Star2");
 		
-		Transform star3 = panel2.FindChild("Star3");
+		Transform star3 = mainPanel.FindChild("Star3");
 		
 		// All stars are cleared first so a count outside 1..3 shows none.
 		star1.gameObject.SetActiveRecursively(false);star2.gameObject.SetActiveRecursively(false);star3.gameObject.SetActiveRecursively(false);
@@ -623,14 +622,14 @@ public class MenuManager : MonoBehaviour
 			star1.gameObject.SetActiveRecursively(true);star2.gameObject.SetActiveRecursively(true);star3.gameObject.SetActiveRecursively(true);
 		}
 		
-		SpriteText name = panel2.FindChild("CraftName").GetComponent<SpriteText>();
+		SpriteText name = mainPanel.FindChild("CraftName").GetComponent<SpriteText>();
 		
 		// Slot indices are zero based, so slot 0 is shown as "AIRCRAFT 1".
 		name.Text = "AIRCRAFT " + (WhichPlane+1);
 		
 		string desc = PlayerPrefs.GetString("LastMission"+WhichPlane,"MISSION DESCRIPTION");
 		
-		SpriteText missionDesc = panel2.FindChild("LastMission").GetComponent<SpriteText>();
+		SpriteText missionDesc = mainPanel.FindChild("LastMission").GetComponent<SpriteText>();
 		
 		missionDesc.Text = desc;
 	}
@@ -709,19 +708,19 @@ public class MenuManager : MonoBehaviour
 			
 			
 			
-			Transform panel =  dialog.FindChild("FirstPanel");
+			Transform firstPanel =  dialog.FindChild("FirstPanel");
 			
 			// Always opens on the slot list, with the detail panel hidden; both are moved up
 			// together so they stay aligned for later swaps.
 			main.gameObject.SetActiveRecursively(false);
-			panel.gameObject.SetActiveRecursively(true);
+			firstPanel.gameObject.SetActiveRecursively(true);
 		
 			Animator.Instance.MoveBy(main,new Vector3(0,900,0),Space.World,TimeToSlide);
-			Animator.Instance.MoveBy(panel,new Vector3(0,900,0),Space.World,TimeToSlide);
+			Animator.Instance.MoveBy(firstPanel,new Vector3(0,900,0),Space.World,TimeToSlide);
 			
 			for (int i = 0; i < 5;i++)
 			{
-				Transform p = panel.FindChild("Slot" + (i + 1));
+				Transform p = firstPanel.FindChild("Slot" + (i + 1));
 				UIButton button = p.GetComponent<UIButton>();
 					
 				int score = PlayerPrefs.GetInt("PLANESCORE"+i,0);
@@ -793,13 +792,13 @@ public class MenuManager : MonoBehaviour
 		
 		if (dialog == SettingsPanel)
 		{
-			Transform panel = dialog.FindChild("MainPanel/OptionsPanel");
+			Transform optionsPanel = dialog.FindChild("MainPanel/OptionsPanel");
 			
-			Transform panel2 = dialog.FindChild("MainPanel/HelpPanel");
-			Transform panel3 = dialog.FindChild("MainPanel/AboutPanel");
-			panel.gameObject.SetActiveRecursively(true);
-			panel2.gameObject.SetActiveRecursively(false);
-			panel3.gameObject.SetActiveRecursively(false);
+			Transform helpPanel = dialog.FindChild("MainPanel/HelpPanel");
+			Transform aboutPanel = dialog.FindChild("MainPanel/AboutPanel");
+			optionsPanel.gameObject.SetActiveRecursively(true);
+			helpPanel.gameObject.SetActiveRecursively(false);
+			aboutPanel.gameObject.SetActiveRecursively(false);
 			
 			// The back button defaults to the main menu and is overridden below when settings were
 			// opened from another screen.
@@ -871,13 +870,13 @@ public class MenuManager : MonoBehaviour
 			}
 			else if (fromDialog == SavedAircraftScreen)
 			{
-				Transform panel = fromDialog.FindChild("FirstPanel");
+				Transform firstPanel = fromDialog.FindChild("FirstPanel");
 				
 				Animator.Instance.MoveBy(title,new Vector3(0,100,0),Space.World,TimeToSlide / 2);
 				Animator.Instance.WaitFor(topPanel,TimeToSlide / 2);
 				Animator.Instance.MoveBy(topPanel,new Vector3(0,100,0),Space.World,TimeToSlide / 2);
 				
-				Animator.Instance.MoveBy(panel,new Vector3(0,-900,0),Space.World,TimeToSlide);
+				Animator.Instance.MoveBy(firstPanel,new Vector3(0,-900,0),Space.World,TimeToSlide);
 						
 				Animator.Instance.MoveBy(main,new Vector3(0,-900,0),Space.World,TimeToSlide);
 				CurrentDialog = null;
@@ -911,13 +910,13 @@ public class MenuManager : MonoBehaviour
 			}
 			else
 			{
-				Transform panel = fromDialog.FindChild("FirstPanel");
+				Transform firstPanel = fromDialog.FindChild("FirstPanel");
 				
 				Animator.Instance.MoveBy(title,new Vector3(0,100,0),Space.World,TimeToSlide / 2);
 				Animator.Instance.WaitFor(topPanel,TimeToSlide / 2);
 				Animator.Instance.MoveBy(topPanel,new Vector3(0,100,0),Space.World,TimeToSlide / 2);
 				
-				Animator.Instance.MoveBy(panel,new Vector3(0,-900,0),Space.World,TimeToSlide / 2);
+				Animator.Instance.MoveBy(firstPanel,new Vector3(0,-900,0),Space.World,TimeToSlide / 2);
 			
 				Animator.Instance.MoveBy(main,new Vector3(0,-900,0),Space.World,TimeToSlide / 2);
 				CurrentDialog = null;
@@ -1056,11 +1055,11 @@ public class MenuManager : MonoBehaviour
 					
 				if(WhichPlane != -1)
 				{
-					Transform panel =  CurrentDialog.FindChild("FirstPanel");
-					Transform panel2 =  CurrentDialog.FindChild("MainPanel");
+					Transform firstPanel =  CurrentDialog.FindChild("FirstPanel");
+					Transform mainPanel =  CurrentDialog.FindChild("MainPanel");
 		
-					panel.gameObject.SetActiveRecursively(false);
-					panel2.gameObject.SetActiveRecursively(true);
+					firstPanel.gameObject.SetActiveRecursively(false);
+					mainPanel.gameObject.SetActiveRecursively(true);
 					
 					UIButton btn = CurrentDialog.FindChild("TopPanel/BackButton").GetComponent<UIButton>();
 			
