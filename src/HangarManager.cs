@@ -477,7 +477,7 @@ public class HangarManager : MonoBehaviour
 		// All bars are reset to zero width first. Each call then shows only the bars it sets
 		// below, and nothing is left from the previous part.
 		DragPosFillLeft.localScale = new Vector3(0,1,1);
-		LiftPosFillLeft.localScale = new Vector3(0,1,1);;
+		LiftPosFillLeft.localScale = new Vector3(0,1,1);
 		ThrustPosFillLeft.localScale = new Vector3(0,1,1);
 		WeightPosFillLeft.localScale = new Vector3(0,1,1);	
 		
@@ -536,12 +536,12 @@ public class HangarManager : MonoBehaviour
 			if(PartDrag > 0 && DragVal == 0)
 			{
 				
-				DragPosFillLeft.localScale = new Vector3(1,1,1);;
+				DragPosFillLeft.localScale = new Vector3(1,1,1);
 			}
 			if(PartLift > 0 && LiftVal == 0)
 			{
 				
-				LiftPosFillLeft.localScale = new Vector3(1,1,1);;
+				LiftPosFillLeft.localScale = new Vector3(1,1,1);
 			}
 			if(PartThrust > 0 && ThrustVal == 0)
 			{
@@ -705,7 +705,7 @@ public class HangarManager : MonoBehaviour
 	/// Loads ResultsScene in the background behind the loading panel and yields once per frame
 	/// until loading is done.
 	/// </summary>
-	IEnumerator LoadHangarAsync()
+	IEnumerator LoadResultsAsync()
 	{
 		SceneLoadingPanel.gameObject.SetActiveRecursively(true);
 		LoadingHangarOperation = Application.LoadLevelAsync(ResultsScene);
@@ -970,7 +970,7 @@ public class HangarManager : MonoBehaviour
 			float alpha = 0.08f;
 			// The pulse swings from 0.4 to 1.0 with a period of π seconds. The fill uses a third
 			// of it.
-			float value = (0.7f + 0.3f*Mathf.Sin((float)(2*ElapsedTime)));
+			float value = (0.7f + 0.3f*Mathf.Sin(2*ElapsedTime));
 			if((EditMode == PlanePart.PartCategory.None || EditMode == PlanePart.PartCategory.Fuselage) && ChosenFuselage != null)
 			{
 				SetLineColor(ChosenFuselage, WireFrameColorEditing, value);
@@ -1383,24 +1383,24 @@ public class HangarManager : MonoBehaviour
 		OriginalButtonPosition[4] = EngineButton.localPosition;
 						
 		if(button != FuselageButton) { 
-			Animator.Instance.MoveBy(FuselageButton, new Vector3(0,0-275,0),Space.Self, TraySlideTime);
+			Animator.Instance.MoveBy(FuselageButton, new Vector3(0,-275,0),Space.Self, TraySlideTime);
 			
 		}
 		
 		if(button != WingsButton) { 
-		Animator.Instance.MoveBy(WingsButton, new Vector3(0,0-275,0),Space.Self, TraySlideTime);
+		Animator.Instance.MoveBy(WingsButton, new Vector3(0,-275,0),Space.Self, TraySlideTime);
 		}
 		
 		if(button != WeaponsButton) { 
-		Animator.Instance.MoveBy(WeaponsButton, new Vector3(0,0-275,0),Space.Self, TraySlideTime);
+		Animator.Instance.MoveBy(WeaponsButton, new Vector3(0,-275,0),Space.Self, TraySlideTime);
 		}
 		
 		if(button != TailButton) { 
-		Animator.Instance.MoveBy(TailButton, new Vector3(0,0-275,0),Space.Self, TraySlideTime);
+		Animator.Instance.MoveBy(TailButton, new Vector3(0,-275,0),Space.Self, TraySlideTime);
 		}
 		
 		if(button != EngineButton) { 
-		Animator.Instance.MoveBy(EngineButton, new Vector3(0,0-275,0),Space.Self, TraySlideTime);
+		Animator.Instance.MoveBy(EngineButton, new Vector3(0,-275,0),Space.Self, TraySlideTime);
 		}
 		
 		if(ToRotate != null) {
@@ -1593,7 +1593,7 @@ public class HangarManager : MonoBehaviour
 		Data.PlaneWeight = GetWeight(null);
 		Data.Flying = true;
 		
-		StartCoroutine(LoadHangarAsync());
+		StartCoroutine(LoadResultsAsync());
 	}
 		
 	/// <summary>
@@ -1743,19 +1743,19 @@ public class HangarManager : MonoBehaviour
 			
 			
 			Transform OriginalTransform = WeaponsList[0];
-			Vector3 OriginalPosition = new Vector3(655.3822f, OriginalTransform.localPosition.y , -34.64445f);
+			Vector3 StartPosition = new Vector3(655.3822f, OriginalTransform.localPosition.y , -34.64445f);
 			Vector3 SlidePosition = new Vector3(-106.0937f, OriginalTransform.localPosition.y, -34);
 			int count = WeaponsList.Count;
 			if(ChosenWing != null)
 			foreach(Transform ex in ChosenWing.FindChild("Weapons").transform) {
 				Transform planeC = CreateNewPlanePart();
 				planeC.parent = PartsHolder;
-				planeC.localPosition = OriginalPosition;
+				planeC.localPosition = StartPosition;
 				// New icons are placed after the existing ones, 217 apart. The fifth icon (count
 				// 4) lands at x = -106.09 + 868 = 761.91.
 				Vector3 SlidePositionF = SlidePosition + new Vector3(217f*count,0,0);
 				Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-				Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+				Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 				SetTrayIconActive(planeC, false);
 				
 				
@@ -1920,7 +1920,7 @@ public class HangarManager : MonoBehaviour
 	/// </summary>
 	public void ToggleSound() {
 		Data.FX = !Data.FX;
-		PlayerPrefs.SetInt("FX", (Data.FX == true) ? 1 : 0);
+		PlayerPrefs.SetInt("FX", Data.FX ? 1 : 0);
 		if(FxOff.gameObject.active)
 		{
 			FxOff.gameObject.SetActiveRecursively(false);
@@ -1936,7 +1936,7 @@ public class HangarManager : MonoBehaviour
 	/// </summary>
 	public void ToggleMusic() {
 		Data.Music = !Data.Music;
-		PlayerPrefs.SetInt("MUSIC", (Data.Music == true) ? 1 : 0);
+		PlayerPrefs.SetInt("MUSIC", Data.Music ? 1 : 0);
 		if(!Data.Music)
 		{
 			StopSound(SoundID.BGMusic);
@@ -1954,42 +1954,42 @@ public class HangarManager : MonoBehaviour
 	}
 	int SwitchTo = 0;
 	/// <summary>
-	/// Slides the settings page out by 600. SwitchOptions swaps in page a (0 options, 1 help, 2
-	/// about) when the slide ends and slides it back in.
+	/// Slides the settings page out by 600. SwitchOptions swaps in page subDialog (0 options, 1 help,
+	/// 2 about) when the slide ends and slides it back in.
 	/// </summary>
-	public void ShowSubDialog(int a) {
-		Transform OptionsPanel = SettingsPanel.FindChild("MainPanel");
-		Animator.Instance.MoveBy(OptionsPanel, new Vector3(0,-600,0), Space.Self, TimeToSlide/2);
-		SwitchTo = a;
-		Animator.Instance.Callback(OptionsPanel, SwitchOptions);
+	public void ShowSubDialog(int subDialog) {
+		Transform MainPanel = SettingsPanel.FindChild("MainPanel");
+		Animator.Instance.MoveBy(MainPanel, new Vector3(0,-600,0), Space.Self, TimeToSlide/2);
+		SwitchTo = subDialog;
+		Animator.Instance.Callback(MainPanel, SwitchOptions);
 	}
 	
 	public void SwitchOptions() {
-		Transform OptionsPanel = SettingsPanel.FindChild("MainPanel");
-		Transform OptionsP = SettingsPanel.FindChild("MainPanel/OptionsPanel");
-		Transform HelpP = SettingsPanel.FindChild("MainPanel/HelpPanel");
-		Transform AboutP = SettingsPanel.FindChild("MainPanel/AboutPanel");
+		Transform MainPanel = SettingsPanel.FindChild("MainPanel");
+		Transform OptionsPanel = SettingsPanel.FindChild("MainPanel/OptionsPanel");
+		Transform HelpPanel = SettingsPanel.FindChild("MainPanel/HelpPanel");
+		Transform AboutPanel = SettingsPanel.FindChild("MainPanel/AboutPanel");
 		if(SwitchTo == 0) {
-			OptionsP.gameObject.SetActiveRecursively(true);
-			HelpP.gameObject.SetActiveRecursively(false);
-			AboutP.gameObject.SetActiveRecursively(false);
+			OptionsPanel.gameObject.SetActiveRecursively(true);
+			HelpPanel.gameObject.SetActiveRecursively(false);
+			AboutPanel.gameObject.SetActiveRecursively(false);
 			// The back button's target follows the page. From help or about it returns to options;
 			// from options it closes the dialog.
 			BackButton.methodToInvoke = "OptionsBackPushed";
 		} else if(SwitchTo == 1) {
-			OptionsP.gameObject.SetActiveRecursively(false);
-			HelpP.gameObject.SetActiveRecursively(true);
-			AboutP.gameObject.SetActiveRecursively(false);
+			OptionsPanel.gameObject.SetActiveRecursively(false);
+			HelpPanel.gameObject.SetActiveRecursively(true);
+			AboutPanel.gameObject.SetActiveRecursively(false);
 			BackButton.methodToInvoke = "ToSettingsFromHelp";
 		} else if(SwitchTo == 2) {
-			OptionsP.gameObject.SetActiveRecursively(false);
-			HelpP.gameObject.SetActiveRecursively(false);
-			AboutP.gameObject.SetActiveRecursively(true);
+			OptionsPanel.gameObject.SetActiveRecursively(false);
+			HelpPanel.gameObject.SetActiveRecursively(false);
+			AboutPanel.gameObject.SetActiveRecursively(true);
 			BackButton.methodToInvoke = "ToSettingsFromAbout";
 		}
 		
-		Animator.Instance.MoveBy(OptionsPanel, new Vector3(0,600,0), Space.Self, TimeToSlide/2);
-		Animator.Instance.Callback(OptionsPanel, PlayLockSound);
+		Animator.Instance.MoveBy(MainPanel, new Vector3(0,600,0), Space.Self, TimeToSlide/2);
+		Animator.Instance.Callback(MainPanel, PlayLockSound);
 	}
 	
 	public void ToSettingsFromHelp() {
@@ -2036,9 +2036,9 @@ public class HangarManager : MonoBehaviour
 	/// then starts from the same base. A second call while NavPanel is still animating is ignored.
 	/// </summary>
 	public void HideDialog(Transform dialog) {
-		Transform panel = dialog.FindChild("MainPanel");
-		Transform panel2 = dialog.FindChild("TopPanel");
-		Transform panel3 = panel2.FindChild("Title");
+		Transform MainPanel = dialog.FindChild("MainPanel");
+		Transform TopPanel = dialog.FindChild("TopPanel");
+		Transform Title = TopPanel.FindChild("Title");
 		
 		if(Animator.Instance.HasActions(NavPanel)) {
 			return;
@@ -2054,18 +2054,18 @@ public class HangarManager : MonoBehaviour
 		Animator.Instance.MoveBy(UITray, new Vector3(0,200,0),Space.Self,TimeToSlide);
 		Animator.Instance.MoveBy(NavPanel, new Vector3(0,-250,0),Space.Self,TimeToSlide);
 		
-		Animator.Instance.WaitFor(panel2, TimeToSlide/2.0f);
+		Animator.Instance.WaitFor(TopPanel, TimeToSlide/2.0f);
 		
-		Animator.Instance.MoveBy(panel, new Vector3(0,-600,0),Space.Self,TimeToSlide);
-		Animator.Instance.MoveBy(panel2, new Vector3(0,100,0),Space.Self,TimeToSlide/2.0f);
-		Animator.Instance.MoveBy(panel3, new Vector3(0,100,0),Space.Self,TimeToSlide/2.0f);
+		Animator.Instance.MoveBy(MainPanel, new Vector3(0,-600,0),Space.Self,TimeToSlide);
+		Animator.Instance.MoveBy(TopPanel, new Vector3(0,100,0),Space.Self,TimeToSlide/2.0f);
+		Animator.Instance.MoveBy(Title, new Vector3(0,100,0),Space.Self,TimeToSlide/2.0f);
 		
-		Animator.Instance.WaitFor(panel2, 2);
-		Animator.Instance.WaitFor(panel3, 2); 
-		Animator.Instance.WaitFor(panel, 2);
-		Animator.Instance.MoveBy(panel2, new Vector3(0,-100,0),Space.Self,0);
-		Animator.Instance.MoveBy(panel, new Vector3(0,600,0),Space.Self,0);
-		Animator.Instance.MoveBy(panel3, new Vector3(0,-100,0),Space.Self,0);
+		Animator.Instance.WaitFor(TopPanel, 2);
+		Animator.Instance.WaitFor(Title, 2); 
+		Animator.Instance.WaitFor(MainPanel, 2);
+		Animator.Instance.MoveBy(TopPanel, new Vector3(0,-100,0),Space.Self,0);
+		Animator.Instance.MoveBy(MainPanel, new Vector3(0,600,0),Space.Self,0);
+		Animator.Instance.MoveBy(Title, new Vector3(0,-100,0),Space.Self,0);
 		
 		Animator.Instance.WaitFor(SettingsPanel, TimeToSlide);
 		Animator.Instance.DeActivate(SettingsPanel, true);
@@ -2086,23 +2086,23 @@ public class HangarManager : MonoBehaviour
 		}
 		PlaySound(SoundID.MouseClick);
 		dialog.gameObject.SetActiveRecursively(true);
-		Transform panel = dialog.FindChild("MainPanel");
-		Transform panel2 = dialog.FindChild("TopPanel");
-		Transform panel3 = panel2.FindChild("Title");
-		panel.localPosition += new Vector3(0,-600,0);
-		panel2.localPosition += new Vector3(0,100,0);
-		panel3.localPosition += new Vector3(0,100,0);
+		Transform MainPanel = dialog.FindChild("MainPanel");
+		Transform TopPanel = dialog.FindChild("TopPanel");
+		Transform Title = TopPanel.FindChild("Title");
+		MainPanel.localPosition += new Vector3(0,-600,0);
+		TopPanel.localPosition += new Vector3(0,100,0);
+		Title.localPosition += new Vector3(0,100,0);
 		
 		Animator.Instance.MoveBy(UITray, new Vector3(0,-200,0), Space.Self, TimeToSlide/2);
 		Animator.Instance.MoveBy(NavPanel, new Vector3(0,250,0), Space.Self, TimeToSlide/2);
 		
-		Animator.Instance.WaitFor(panel, TimeToSlide/2.0f);
-		Animator.Instance.WaitFor(panel2, TimeToSlide/2.0f);
-		Animator.Instance.WaitFor(panel3, TimeToSlide/2.0f);
-		Animator.Instance.MoveBy(panel, new Vector3(0,600,0), Space.Self, TimeToSlide);
-		Animator.Instance.MoveBy(panel2, new Vector3(0,-100,0), Space.Self, TimeToSlide/2.0f);
-		Animator.Instance.WaitFor(panel3, TimeToSlide/2.0f);
-		Animator.Instance.MoveBy(panel3, new Vector3(0,-100,0), Space.Self, TimeToSlide/2.0f);
+		Animator.Instance.WaitFor(MainPanel, TimeToSlide/2.0f);
+		Animator.Instance.WaitFor(TopPanel, TimeToSlide/2.0f);
+		Animator.Instance.WaitFor(Title, TimeToSlide/2.0f);
+		Animator.Instance.MoveBy(MainPanel, new Vector3(0,600,0), Space.Self, TimeToSlide);
+		Animator.Instance.MoveBy(TopPanel, new Vector3(0,-100,0), Space.Self, TimeToSlide/2.0f);
+		Animator.Instance.WaitFor(Title, TimeToSlide/2.0f);
+		Animator.Instance.MoveBy(Title, new Vector3(0,-100,0), Space.Self, TimeToSlide/2.0f);
 		
 		if(InstructionsPopUp.gameObject.active) {
 			InstructionsPopUp.StartTransition("Dismiss Forward");
@@ -2325,7 +2325,7 @@ public class HangarManager : MonoBehaviour
 		RotateCamera(Quaternion.AngleAxis(180f, Vector3.up));
 		if(TailsList.Count == 0 && ToRotate != null) {
 			int count = 0;
-			Vector3 OriginalPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
+			Vector3 StartPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
 			Vector3 SlidePosition = new Vector3(-106.0937f, -246.4971f, -34);
 			float Increment = 217f;
 			PartsHolder.localPosition = OriginalTrayPosition;
@@ -2359,12 +2359,12 @@ public class HangarManager : MonoBehaviour
 			{
 				Transform planeC = CreateNewPlanePart();
 				planeC.parent = PartsHolder;
-				planeC.localPosition = OriginalPosition;
+				planeC.localPosition = StartPosition;
 				// Icons sit 217 apart starting at x = -106.09. Each one slides in from x = 655.38
 				// after waiting half the tray slide.
 				Vector3 SlidePositionF = SlidePosition + new Vector3(Increment*count,0,0);
 				Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-				Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+				Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 				
 				SetTrayIconActive(planeC, false);
 				
@@ -2451,7 +2451,7 @@ public class HangarManager : MonoBehaviour
 		RotateCamera(Quaternion.Euler(-40, -2.5f, 0f));
 		if(WingsList.Count == 0 && ToRotate != null) {
 			int count = 0;
-			Vector3 OriginalPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
+			Vector3 StartPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
 			Vector3 SlidePosition = new Vector3(-106.0937f, -246.4971f, -34);
 			float Increment = 217f;
 			PartsHolder.localPosition = OriginalTrayPosition;
@@ -2486,10 +2486,10 @@ public class HangarManager : MonoBehaviour
 				
 				
 				planeC.parent = PartsHolder;
-				planeC.localPosition = OriginalPosition;
+				planeC.localPosition = StartPosition;
 				Vector3 SlidePositionF = SlidePosition + new Vector3(Increment*count,0,0);
 				Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-				Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+				Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 				SetTrayIconActive(planeC, false);
 				
 				
@@ -2585,7 +2585,7 @@ public class HangarManager : MonoBehaviour
 		
 		if(WeaponsList.Count == 0) {
 			int count = 0;
-			Vector3 OriginalPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
+			Vector3 StartPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
 			Vector3 SlidePosition = new Vector3(-106.0937f, -246.4971f, -34);
 			PartsHolder.localPosition = OriginalTrayPosition;
 			
@@ -2593,10 +2593,10 @@ public class HangarManager : MonoBehaviour
 			{
 				Transform planeC = CreateNewPlanePart();
 				planeC.parent = PartsHolder;
-				planeC.localPosition = OriginalPosition;
+				planeC.localPosition = StartPosition;
 				Vector3 SlidePositionF = SlidePosition + new Vector3(217f*count,0,0);
 				Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-				Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+				Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 				SetTrayIconActive(planeC, false);
 				
 				planeC.FindChild("Text").GetComponent<SpriteText>().Text = ExtraNames[i];
@@ -2647,10 +2647,10 @@ public class HangarManager : MonoBehaviour
 					
 					Transform planeC = CreateNewPlanePart();
 					planeC.parent = PartsHolder;
-					planeC.localPosition = OriginalPosition;
+					planeC.localPosition = StartPosition;
 					Vector3 SlidePositionF = SlidePosition + new Vector3(217f*count,0,0);
 					Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-					Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+					Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 					SetTrayIconActive(planeC, false);
 					
 					
@@ -2860,7 +2860,7 @@ public class HangarManager : MonoBehaviour
 		RotateCamera(Quaternion.AngleAxis(-90f, Vector3.up));
 		if(EnginesList.Count == 0 && ToRotate != null) {
 			int count = 0;
-			Vector3 OriginalPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
+			Vector3 StartPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
 			Vector3 SlidePosition = new Vector3(-106.0937f, -246.4971f, -34);
 			float Increment = 217f;
 			PartsHolder.localPosition = OriginalTrayPosition;
@@ -2895,10 +2895,10 @@ public class HangarManager : MonoBehaviour
 				
 				
 				planeC.parent = PartsHolder;
-				planeC.localPosition = OriginalPosition;
+				planeC.localPosition = StartPosition;
 				Vector3 SlidePositionF = SlidePosition + new Vector3(Increment*count,0,0);
 				Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-				Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+				Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 				SetTrayIconActive(planeC, false);
 				
 				
@@ -2988,7 +2988,7 @@ public class HangarManager : MonoBehaviour
 		
 		if(FuselageList.Count == 0) {
 			int count = 0;
-			Vector3 OriginalPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
+			Vector3 StartPosition = new Vector3(655.3822f, -246.4971f, -34.64445f);
 			Vector3 SlidePosition = new Vector3(-106.0937f, -246.4971f, -34);
 			float Increment = 217f;
 			PartsHolder.localPosition = OriginalTrayPosition;
@@ -3006,10 +3006,10 @@ public class HangarManager : MonoBehaviour
 					
 					
 					planeC.parent = PartsHolder;
-					planeC.localPosition = OriginalPosition;
+					planeC.localPosition = StartPosition;
 					Vector3 SlidePositionF = SlidePosition + new Vector3(Increment*count,0,0);
 					Animator.Instance.WaitFor(planeC, TraySlideTime/2);
-					Animator.Instance.MoveBy(planeC, SlidePositionF-OriginalPosition,Space.Self, TraySlideTime/2);
+					Animator.Instance.MoveBy(planeC, SlidePositionF-StartPosition,Space.Self, TraySlideTime/2);
 					SetTrayIconActive(planeC, false);
 					
 					
@@ -3072,9 +3072,9 @@ public class HangarManager : MonoBehaviour
 				Animator.Instance.WaitFor(fuselage, TraySlideTime/2);
 				Animator.Instance.MoveBy(fuselage, new Vector3(0,200,0),Space.Self, TraySlideTime/2);
 			}
-			PartsHolder.localPosition = new Vector3(LastTrayPosition[0].x,(-32.77163f),LastTrayPosition[0].z);
+			PartsHolder.localPosition = new Vector3(LastTrayPosition[0].x,-32.77163f,LastTrayPosition[0].z);
 			if(PartsHolder.localPosition.x >= OriginalTrayPosition.x) {
-				PartsHolder.localPosition = new Vector3(OriginalTrayPosition.x,(-32.77163f),OriginalTrayPosition.z);
+				PartsHolder.localPosition = new Vector3(OriginalTrayPosition.x,-32.77163f,OriginalTrayPosition.z);
 			}
 		}
 		ReplaceTrayNames(FuselageList);
