@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using ID = MissionInfo.MissionID;
 
-/// <summary>The flight test jobs, from the menu through the hangar, and the mission rules.</summary>
+/// <summary>Flying the test missions, from the menu through the hangar, and the mission rules.</summary>
 public class FlightTests
 {
     const string Back = "GUI/MissionAchieved/Back";

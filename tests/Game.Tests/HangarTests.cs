@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hangar jobs, from the menu through the Player's typed commands.</summary>
+/// <summary>Building a plane in the hangar, from the menu through the Player's typed commands.</summary>
 public class HangarTests
 {
     const string Buttons = "Scaler/PartButtons/";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu jobs, from the Loader's scene through the Player's typed commands.</summary>
+/// <summary>The menu's screens, from the Loader's scene through the Player's typed commands.</summary>
 public class MenuTests
 {
     const string Options = "Scaler/SettingsPanel/MainPanel/OptionsPanel";
