@@ -327,13 +327,13 @@ public class FlightControls : MonoBehaviour
 							// strongest near 180.
 							if (Roll > 180)
 								{
-								float au = 1 - (Roll - 180) / 180;
-								rollCoEfficient += au;
+								float levelPush = 1 - (Roll - 180) / 180;
+								rollCoEfficient += levelPush;
 								}
 							else
 								{
-								float au = Roll / 180;
-								rollCoEfficient -= au;
+								float levelPush = Roll / 180;
+								rollCoEfficient -= levelPush;
 								}
 							}
 						}
@@ -360,13 +360,13 @@ public class FlightControls : MonoBehaviour
 				{
 				if(Roll > 180)
 					{
-					float am = 1-(Roll - 180) / 180;
-					rollCoEfficient += 2*am;
+					float levelPush = 1-(Roll - 180) / 180;
+					rollCoEfficient += 2*levelPush;
 					}
 				else
 					{
-					float am = Roll / 180;
-					rollCoEfficient -= 2*am;
+					float levelPush = Roll / 180;
+					rollCoEfficient -= 2*levelPush;
 					}
 				}
 			}
