@@ -908,16 +908,16 @@ public class FlightManager : MonoBehaviour
 			
 			float displayDist = distanceAlpha * 37;
 			
-			float dis = (Data.CurrentMission.TargetDistance / 12000);
-			dis = Mathf.Clamp(dis, 0, 1);
+			float targetAlpha = (Data.CurrentMission.TargetDistance / 12000);
+			targetAlpha = Mathf.Clamp(targetAlpha, 0, 1);
 			
-			float tarDis = dis * 37;
+			float displayTarget = targetAlpha * 37;
 			
 			DistanceGraph.localScale = new Vector3(displayDist, 1, 1);
-			DistanceGoalGraph.localScale = new Vector3(tarDis, 1, 1);
+			DistanceGoalGraph.localScale = new Vector3(displayTarget, 1, 1);
 			
 			DistanceMarker.localPosition = new Vector3(-230 + 450 * distanceAlpha, 25, 0);
-			DistanceGoalMarker.localPosition = new Vector3(-230 + 450 * dis, 25, 90);
+			DistanceGoalMarker.localPosition = new Vector3(-230 + 450 * targetAlpha, 25, 90);
 		}
 		
 		int displayedTilt = (int) Mathf.Floor(Jet.Roll);
